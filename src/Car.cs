@@ -1,0 +1,162 @@
+using UnityEngine;
+
+public class Car : MonoBehaviour
+{
+	private class TurnInfo
+	{
+		public float mDegree;
+		public float mTime;
+		
+		public TurnInfo(float inDegree, float inTime)
+		{
+		}
+	}
+	
+	/// <summary>
+	/// Drift, spin and death are exclusive states; one field holds the current one.
+	/// </summary>
+	private enum State
+	{
+		kNormal,
+		kDrifting,
+		kSpinning,
+		kDead
+	}
+	
+	public  float			mDeathVelMultiplier;	
+	public	float			mDeathSpinMultiplier;
+	
+	public SphereCollider 	mGameCol;
+	public Transform[]		mTireTransforms;
+	public GameObject[]		mDeathObjects;
+	public Rigidbody[]		mDeathRigidBodies;
+	public Transform		mFireTransform;
+	
+	private const float 	kSpinRate 			= 720.0f;
+	private const float 	kRotationLag 		= 10.0f;
+	private const float 	kPositionLag 		= 10.0f;
+	private const float 	kTurnRotation 		= 20.0f;
+	private const float 	kDriftRotation		= 55.0f;
+	/// <summary>
+	/// A turn takes 0.125 s, an eighth of the 1 s drift time.
+	/// </summary>
+	private const float 	kTurnTime			= 0.125f;
+	private const float 	kDriftTime			= 1.0f;
+	private const float 	kTireSpinRate		= 1250.0f;
+	private const float 	kTrailFadeTime		= 3.0f;
+	/// <summary>
+	/// Particles emitted per pickup burst.
+	/// </summary>
+	private const int 		kPickupParticleCount	= 10;
+	
+	private bool 					mIsTurning;
+	
+	// Trails
+	private TrailRenderer mBoostTrail;
+	private TrailRenderer mDriftTrail;
+
+	// Bounce
+	private NoBounce	mBounce;
+	
+	// Point PSys
+	private Material[]			mPointMaterials;
+	
+	// Particles
+	private ParticleSystem		mDriftRightPSys;
+	private ParticleSystem		mDriftLeftPSys;
+
+	private ParticleSystem		mDirtPSys;
+	
+	private ParticleSystem		mPointPSys;
+	
+	private ParticleSystem		mGasPickupPSys;
+	private ParticleSystem		mBoostPickupPSys;
+	private ParticleSystem		mDriftPickupPSys;
+	private ParticleSystem		mCoinPickupPSys;
+
+	private ParticleSystem		mFirePSys;
+	
+	private ParticleSystem 		mExplosionPSys;
+	
+	// Shadow
+	private Renderer			mShadowRenderer;
+	
+	// Rigidbody, no need for others
+	private Rigidbody			mRigidbody;
+
+	// State
+	private State	mState;
+	
+	void Awake()
+	{
+	}
+	
+	void Start()
+	{
+	}
+	
+	/// <summary>
+	/// These handlers are private and never called within this class, so they are reached only by
+	/// name through Unity messaging; renaming one breaks it silently.
+	/// </summary>
+	void OnPlayerHitTrigger(TriggerInfo.Type inType)
+	{
+	}
+
+	void FadeBoostTrail()
+	{
+	}
+
+	void OnDriftPoint(int inInt)
+	{
+	}
+	
+	void OnGameOver()
+	{
+	}
+	
+	void OnRaceStart()
+	{
+	}
+	
+	void OnGearChange(int inInt)
+	{
+	}
+	
+	void OnTurnRight()
+	{
+	}
+	
+	void OnTurnLeft()
+	{
+	}
+	
+	void OnSpinStart()
+	{
+	}
+	
+	void OnSpinStop()
+	{
+	}
+	
+	void OnDriftStateChanged(Player.DriftState inDriftState)
+	{
+	}
+	
+	void OnDeath(Vector3 inVel)
+	{	
+	}
+	
+	// Update is called once per frame
+	void Update()
+	{
+	}
+
+	
+	private Transform mTransform;
+	
+	private Transform mVisTransform;
+	private Transform mBounceRollTransform;
+	
+	private Transform mSteeringTransform;
+}

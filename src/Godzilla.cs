@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Godzilla : MonoBehaviour
+{
+	public float mSpeed = 0f;
+	public BoxCollider[] mColliders = null;
+	public NoCollisionEvent[] mNoCollisionEvents = null;
+	public Transform[] mLocators = null;
+	public Transform[] mRubble = null;
+	public Transform mGodzilla = null;
+
+	private int[] mRotations = null;
+
+	/// <summary>
+	/// The trigger event is shared, so any Godzilla entry activates the section on that car.
+	/// </summary>
+	private void Awake()
+	{
+		SectionEvents.GodzillaTrigger.Instance.AddEvent(OnTrigEnter);
+		mRotations	= new int[5] { -160, -99, 39, 59, 120 };
+	}
+
+	private void OnEnable()
+	{
+	}
+
+	private void OnTrigEnter(GameObject inGameObject, Collider inCollider	)
+	{
+		Car car = inGameObject.GetComponent<Car>();
+		car.SectionActivate (Car.SectionType.kGodzilla, true);
+	}
+}

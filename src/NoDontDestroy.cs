@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[AddComponentMenu("Prisavio/Utility/NoDontDestroy")]
+public class NoDontDestroy : MonoBehaviour
+{
+    private void Awake () 
+    {
+        for (int i = 0; i < NoUtil.sDontDestroys.Count; i++)
+        {
+            GameObject tGameObject = NoUtil.sDontDestroys[i];
+
+            if (name == tGameObject.name)
+            {
+                Destroy(gameObject);
+
+                return;
+            }
+        }
+
+        gameObject.name = gameObject.name.Remove(gameObject.name.Length - 7);
+
+        NoUtil.sDontDestroys.Add(gameObject);
+
+        DontDestroyOnLoad(gameObject);    
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+[AddComponentMenu("Prisavio/Gui/NoScreenSpace")]
+public class NoScreenSpace : MonoBehaviour {
+	public NoScreenSpaceCamera mCamera;
+
+
+	private Transform mTransform;
+
+	#region Initialize
+	private void Awake(){
+	}
+	
+	private void Start(){
+
+		// Needs a main camera, else this throws.
+		if(mCamera==null) mCamera = Camera.main.GetComponent<NoScreenSpaceCamera>();
+		this.mTransform = this.gameObject.transform;
+		this.UpdatePos();
+	}
+	#endregion 
+	#region Interface
+
+	public void SetPos(Vector3 inPos){
+		this.mCamera.SetWorldPos(inPos);
+	}
+
+	public void UpdatePos(){
+
+		if(this.mCamera==null)return;
+
+		// Copies world position into local position, which only matches when the parent has no
+		// offset.
+		this.mTransform.localPosition= this.mTransform.position;
+	}
+	
+	public void UpdatePosEditor(){
+
+	}
+	#endregion
+}

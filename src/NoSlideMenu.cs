@@ -1,0 +1,61 @@
+using UnityEngine;
+
+[AddComponentMenu("Prisavio/Gui/NoSlideMenu")]
+public class NoSlideMenu : MonoBehaviour {
+	
+	public delegate void OnSlideMenuSettings(NoSlideMenu inSlideMenu);
+	public delegate void OnNoSideMenuAction();
+	
+	public string mMenuName;
+	
+	public float mOffset;
+
+	public float mDepth;
+	
+	public float mTransitionTime;
+
+	public int mItemCount;
+
+	private bool mIsSliding;
+	
+	#region Delegates
+
+	public event OnSlideMenuSettings HandleSettings;
+
+	public event OnNoSideMenuAction HandleMenuOff;
+
+	public event OnNoSideMenuAction HandleMenuOn;
+
+	public event OnNoSideMenuAction HandleSlideLeft;
+
+	public event OnNoSideMenuAction HandleSlideRight;
+
+	#endregion
+
+	#region Initialize
+
+	private void Awake(){
+	}
+
+	private void Start(){
+	}
+
+	#endregion
+
+	#region Interface
+
+	public void SetMenuOn(){
+	}
+
+	public void SetMenuOff(){
+	}
+
+	#endregion
+
+	#region Events
+
+	private void UpdateSwipeDir(){
+	}
+
+	#endregion
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+[AddComponentMenu("Prisavio/Math/NoStatFloat")]
+public class NoStatFloat : MonoBehaviour
+{
+    public delegate void OnStatChanged(float inFloat);
+    public event OnStatChanged HandleStatChanged;
+    public event OnStatChanged HandleSaveStat;
+
+    public bool mIsEncrypted;
+    public string mKey;
+    public float mInitialFloat;
+    private float mFloat;
+
+    void Awake()
+    {
+    }
+
+    void Start()
+    {
+        if (mKey.Equals(string.Empty) || mKey == null)
+            return;
+
+        if(PlayerPrefs.HasKey(mKey))
+        {
+            mFloat = mIsEncrypted ? NoEncryption.GetFloat(mKey) : PlayerPrefs.GetFloat(mKey);
+        }
+        else
+        {
+            mFloat = mInitialFloat;
+        }
+
+        if (gameObject.GetComponent<NoStatFloat>() == null)
+            return;
+
+        NoActiveStats.AddStatSave(mKey, mIsEncrypted);
+    }
+
+    void OnDestroy()
+    {
+        NoActiveStats.RemoveStatSave(mKey);
+    }
+
+    void OnApplicationQuit()
+    {
+        Save();
+        NoActiveStats.RemoveStatSave(mKey);
+        PlayerPrefs.SetFloat(mKey, mFloat);
+    }
+
+    void OnApplicationPause(bool inIsPaused)
+    {
+        NoActiveStats.RemoveStatSave(mKey);
+
+        if (inIsPaused)
+            Save();
+        else NoActiveStats.AddStatSave(mKey, mIsEncrypted);
+    }
+
+    public void Reset()
+    {
+        mFloat = mInitialFloat;
+    }
+
+    private void Save()
+    {
+        if (HandleSaveStat != null)
+            HandleSaveStat(mFloat);
+    }
+
+    public void SetStat(float inFloat)
+    {
+        SetStat(inFloat, false);
+    }
+
+    public void SetStat(float inFloat, bool inIsSave)
+    {
+        mFloat = inFloat;
+        if(HandleStatChanged != null)
+            HandleStatChanged(mFloat);
+    }
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+
+[AddComponentMenu("Prisavio/Math/NoStatString")]
+public partial class NoStatString : MonoBehaviour
+{
+    public delegate void OnStatChanged(string inString);
+    public event OnStatChanged HandleStatChanged;
+    public event OnStatChanged HandleSaveStat;
+
+    public string mKey;
+    public bool mIsEncrypted;
+    public string mInitialString;
+    private string mString;
+
+    void Awake()
+    {
+    }
+
+    void Start()
+    {
+        if (mKey.Equals(string.Empty) || mKey == null)
+            return;
+
+        if(PlayerPrefs.HasKey(mKey))
+        {
+            mString = mIsEncrypted ? NoEncryption.GetString(mKey) : PlayerPrefs.GetString(mKey);
+        }
+        else
+        {
+            mString = mInitialString;
+        }
+
+        if (gameObject.GetComponent<NoStatString>() == null)
+            return;
+
+        NoActiveStats.AddStatSave(mKey, mIsEncrypted);
+    }
+
+    void OnDestroy()
+    {
+
+    }
+
+    void OnApplicationQuit()
+    {
+        Save();
+        NoActiveStats.RemoveStatSave(mKey);
+        PlayerPrefs.SetString(mKey, mString);
+    }
+
+    void OnApplicationPause(bool inIsPaused)
+    {
+        NoActiveStats.RemoveStatSave(mKey);
+
+        if (inIsPaused)
+            Save();
+        else NoActiveStats.AddStatSave(mKey, mIsEncrypted);
+    }
+
+    public void Reset()
+    {
+        mString = mInitialString;
+    }
+
+    public void SetStat(string inString)
+    {
+        SetStat(inString, false);
+    }
+
+    public void SetStat(string inString, bool inIsSave)
+    {
+        mString = inString;
+        if(HandleStatChanged != null)
+            HandleStatChanged(mString);
+    }
+}
