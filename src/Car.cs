@@ -23,6 +23,16 @@ public class Car : MonoBehaviour
 		kDead
 	}
 	
+	/// <summary>
+	/// The set piece section the car is in, if any.
+	/// </summary>
+	public enum SectionType
+	{
+		kNone,
+		kStampede,
+		kGodzilla
+	}
+	
 	public  float			mDeathVelMultiplier;	
 	public	float			mDeathSpinMultiplier;
 	
@@ -86,6 +96,7 @@ public class Car : MonoBehaviour
 
 	// State
 	private State	mState;
+	private SectionType	mSectionType;
 	
 	void Awake()
 	{
@@ -145,6 +156,41 @@ public class Car : MonoBehaviour
 	
 	void OnDeath(Vector3 inVel)
 	{	
+	}
+	
+	/// <summary>
+	/// Deactivating only clears the section when it is the active one.
+	/// </summary>
+	public void SectionActivate(SectionType inSectionType, bool inIsActive)
+	{
+		if(inIsActive)
+			mSectionType = inSectionType;
+		else if(mSectionType == inSectionType)
+			mSectionType = SectionType.kNone;
+	}
+	
+	/// <summary>
+	/// Puts the car on the boat's dock, facing along it.
+	/// </summary>
+	public void BoatLaunch(Transform inDock)
+	{
+		transform.position = inDock.position;
+		transform.rotation = inDock.rotation;
+		mState = State.kNormal;
+	}
+	
+	public void BoatDeath(bool inIsDead)
+	{
+		mState = inIsDead ? State.kDead : State.kNormal;
+	}
+	
+	/// <summary>
+	/// inBarrel is the barrel hit, or null when the ship's boost spins the car; a dead car stays dead.
+	/// </summary>
+	public void BarrelSpinout(GameObject inBarrel)
+	{
+		if(mState != State.kDead)
+			mState = State.kSpinning;
 	}
 	
 	// Update is called once per frame

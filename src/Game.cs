@@ -25,7 +25,7 @@ public class Game : MonoBehaviour {
 
 	private bool mIsTimeRunning;
 
-	private InAppPurchase mCoinPurchase;
+	private NoStoreKitPurchase mCoinPurchase;
 
 	private float mDistance;
 	private float mTime;
@@ -64,6 +64,16 @@ public class Game : MonoBehaviour {
 		sInstance = this;
 		NoStatManager.SetOnChanged(NoStatManager.ConvertId("Game_HighScore"), OnScoreStatChanged);
 		NoStatManager.SetOnChanged(NoStatManager.ConvertId("Game_HighDistance"), OnDistanceStatChanged);
+
+		mTrack = (Track)FindObjectOfType(typeof(Track));
+		mPlayer = (Player)FindObjectOfType(typeof(Player));
+		mTrack.HandleTrackReady += OnTrackReady;
+		HandleBrake += OnBrake;
+	}
+	private void Update() 
+	{
+		if (mIsTimeRunning)
+			mTime += Time.deltaTime;
 	}
 	//-------------------------------------------------------------------------------
 
@@ -85,6 +95,18 @@ public class Game : MonoBehaviour {
 	public void AddPoints(int inPoints)
 	{
 		mScore += inPoints;
+	}
+	public int GetCoins()
+	{
+		return mCoins;
+	}
+	public float GetDistance()
+	{
+		return mDistance;
+	}
+	public int GetPoints()
+	{
+		return mScore;
 	}
 	public void FireBrake()
 	{
@@ -108,6 +130,15 @@ public class Game : MonoBehaviour {
 	}
 	public void FireGameOver()
 	{
+		// The clock stops at the first game over; later calls do nothing.
+		if (!mIsTimeRunning)
+			return;
+		mIsTimeRunning = false;
+
+		// The time parts scale the race time and the brake count by Config's multipliers.
+		mTimeScore = mTime * Config.kScoreTimeMultiplier;
+		mTimeBrake = mBrakeCount / Config.kBrakeTimeMultiplier;
+		mTimeFinal = mTime;
 		{
 			Debug.Log("Final Time: " + mTime.ToString());
 			Debug.Log("Final Time Score: " + mTimeScore.ToString());
@@ -157,6 +188,9 @@ public class Game : MonoBehaviour {
 		ProtocolGameOverViewController.sTime = mTime;
 		ProtocolGameOverViewController.sBrakeCount = mBrakeCount;
 		NoLineDebugDrawer.Instange.mShouldDrawUntilGameOver = false;
+
+		if (HandleGameOver != null)
+			HandleGameOver();
 	}
 	//-------------------------------------------------------------------------------
 
@@ -169,6 +203,12 @@ public class Game : MonoBehaviour {
 	private void OnTrackReady () 
 	{
 		mIsTimeRunning = true;
+
+		// The race starts as soon as the game is ready; there is no countdown.
+		if (HandleGameReady != null)
+			HandleGameReady();
+		if (HandleRaceStart != null)
+			HandleRaceStart();
 	}
 	/// <summary>
 	/// Mirrors the stat into the static so other code can read it without a Game instance.

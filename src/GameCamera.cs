@@ -42,6 +42,12 @@ public class GameCamera : MonoBehaviour
 		mHorizontal = mFollower.FindChild("Horizontal");
 		mVertical = mHorizontal.FindChild("Vertical");
 		mCamera = mTransform.GetComponentInChildren<Camera>();
+
+		Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+		aPlayer.HandleFree += OnFree;
+		aPlayer.HandleFollow += OnFollow;
+		aPlayer.HandleGearChange += OnGearChanged;
+		aPlayer.HandleSectionChanged += OnSectionChanged;
 	}
 	private void OnFree() 
 	{
@@ -112,7 +118,7 @@ public class GameCamera : MonoBehaviour
 		{
 			Vector3 inPos, inDir;
 
-			mLine.GetNearestWorldPosition(mTransform.localPosition, out inPos, out inDir);
+			mLine.GetNearestPosition(mTransform.localPosition, out inPos, out inDir);
 
 			mFollower.position = inPos;
 			mFollower.localRotation = Quaternion.LookRotation(inDir);

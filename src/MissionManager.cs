@@ -16,7 +16,7 @@ public class MissionManager : MonoBehaviour {
         // Clamps a stored index that is past the end of the list, for example after missions were
         // removed.
         if (mMissionIndexStat.Get() >= mMissions.Length)
-            mMissionIndexStat.Set(mMissions.Length - 1);
+            mMissionIndexStat.SetStat(mMissions.Length - 1);
 
         NoStatManager.SetOnChanged(NoStatManager.ConvertId("Mission_Index"), OnIndexChanged);
 
@@ -24,7 +24,7 @@ public class MissionManager : MonoBehaviour {
         if (aIndex >= mMissions.Length) 
         {
             aIndex = mMissions.Length - 1;
-            mMissionIndexStat.Set(aIndex);
+            mMissionIndexStat.SetStat(aIndex);
         }
 
         mMissions[aIndex].SetEnabled();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [AddComponentMenu("Prisavio/GameCenter/NoAchievement")]
 public partial class NoAchievement : MonoBehaviour {
@@ -69,7 +70,7 @@ public partial class NoAchievement : MonoBehaviour {
 			Debug.Log("Reported " + p);
 		});
 		
-		this.mIsAchievedStat.Set(true);				
+		this.mIsAchievedStat.SetStat(true);				
 
 		GameCenter.InvalidateAchievements();
 
@@ -77,9 +78,26 @@ public partial class NoAchievement : MonoBehaviour {
 
 	void OnFinished (string inId){
 
-		this.mIsReportedStat.Set(true);	
+		this.mIsReportedStat.SetStat(true);	
 		Debug.Log("Achievement Synced");
 		
+	}
+
+	/// <summary>
+	/// An achievement Game Center holds has been reported; a completed one is also achieved.
+	/// </summary>
+	public void UpdateAchievements(List<GameCenterAchievement> inAchievements){
+		foreach(GameCenterAchievement lAchievement in inAchievements){
+			if(lAchievement.identifier!=this.mID) continue;
+
+			this.mIsReportedStat.SetStat(true);
+			if(lAchievement.completed) this.mIsAchievedStat.SetStat(true);
+		}
+	}
+
+	public void SetCompleted(bool inIsCompleted){
+		if(inIsCompleted) this.ReportAchieved(100.0);
+		else this.mIsAchievedStat.SetStat(false);
 	}
 	#endregion
 }

@@ -11,6 +11,7 @@ public partial class NoButton : MonoBehaviour {
 	public delegate void OnButtonUp();
 	public delegate void OnButton(NoButton inButton);
 	public delegate void OnButtonModeChanged(DisplayMode inMode);
+	public delegate void OnVector(Vector3 inVector);
 
 	public bool mIsGenuineCheck;
 	public bool mIsToggle;
@@ -21,6 +22,8 @@ public partial class NoButton : MonoBehaviour {
 	public float mDelay;
 
 	public bool mIsSizeScreenPercent;
+
+	public bool mIsMouseTrackDisabled;
 
 	public NoToggleRenderer mOnDisplay;
 	public NoToggleRenderer mOffDisplay;
@@ -105,6 +108,8 @@ public partial class NoButton : MonoBehaviour {
 		if(this.collider2D!=null){
 			Vector3 lCenter = this.collider2D.bounds.center;
 			Vector3 lSize = this.collider2D.bounds.size;
+			this.mHalfX = lSize.x*0.5f;
+			this.mHalfY = lSize.y*0.5f;
 			this.mTransform.position = lCenter;
 
 			 ( (BoxCollider2D) this.collider2D).center = Vector3.zero;
@@ -155,7 +160,8 @@ public partial class NoButton : MonoBehaviour {
 	private void OnEnable(){
 		// Needs NoGameManager and NoMouse in place before any button is enabled.
 		NoGameManager.sInstance.HandleGameMessage += this.Trigger;
-		NoMouse.sInstance.HandleMousePosition += this.TouchTrigger;
+		NoMouse.HandleMousePosition += this.TouchTrigger;
+		NoScreenSpaceCamera.HandleMouseWorldPos += this.OnMouseWorldPosition;
 
 		this.mIsToggleOn=this.mIsToggleOnStart;
 
@@ -165,7 +171,8 @@ public partial class NoButton : MonoBehaviour {
 
 	private void OnDisable(){
 		NoGameManager.sInstance.HandleGameMessage -= this.Trigger;
-		NoMouse.sInstance.HandleMousePosition -= this.TouchTrigger;
+		NoMouse.HandleMousePosition -= this.TouchTrigger;
+		NoScreenSpaceCamera.HandleMouseWorldPos -= this.OnMouseWorldPosition;
 
 		// Non-toggle buttons lose their on state when disabled.
 		if(mIsToggle==false)this.mIsToggleOn=false;
@@ -198,6 +205,7 @@ public partial class NoButton : MonoBehaviour {
 	/// </summary>
 	private void OnMouseWorldPosition(Vector3[] inPositions){
 		if(this.mMode==DisplayMode.kDisabled)return;
+		if(this.mIsMouseTrackDisabled)return;
 
 		Vector3 lPos = this.mTransform.position;
 
@@ -326,7 +334,7 @@ public partial class NoButton : MonoBehaviour {
 		
 	}
 	
-	private void Trigger(){
+	private void Trigger(params object[] inArgs){
 		if(!IsActiveAndEnabled())return;
 		if(this.mMode==DisplayMode.kDisabled)return;
 		
@@ -347,6 +355,17 @@ public partial class NoButton : MonoBehaviour {
 		
 		// Only the plain handler fires here, not the Ref and Pos events.
 		if(this.HandleButtonTriggered!=null) this.HandleButtonTriggered();
+	}
+
+	private bool IsActiveAndEnabled(){
+		return this.enabled && this.gameObject.activeInHierarchy;
+	}
+
+	/// <summary>
+	/// Whether the last pointer test found the pointer inside the button.
+	/// </summary>
+	private bool mIsTouchWithinPosition(){
+		return this.mIsInputOver;
 	}
 
 	private void UpdateDisplay(){

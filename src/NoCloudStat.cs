@@ -87,7 +87,7 @@ public class NoCloudStat : MonoBehaviour {
 				if(lValues.Count>0){
 					// A cloud value of the wrong type is ignored and the local value stays.
 					if(lValues[0] is string){
-						this.mStringStat.Set((string)lValues[0]);
+						this.mStringStat.SetStat((string)lValues[0]);
 					}
 				}
 			}
@@ -95,7 +95,7 @@ public class NoCloudStat : MonoBehaviour {
 			NoCloudInterface.HandleStatChange += this.OnCloudChanged;
 			NoCloudInterface.AddObserver(this.mCloudKey);
 			
-			this.mStringStat.HandleSave += this.OnStringStatSave;
+			this.mStringStat.HandleSaveStat += this.OnStringStatSave;
 		}
 			break;
 		case StatType.kInt:{
@@ -105,7 +105,7 @@ public class NoCloudStat : MonoBehaviour {
 			if(lValues!=null){
 				if(lValues.Count>0){
 					if(lValues[0] is int){
-						this.mIntStat.Set((int)lValues[0]);
+						this.mIntStat.SetStat((int)lValues[0]);
 					}
 				}
 			}
@@ -113,7 +113,7 @@ public class NoCloudStat : MonoBehaviour {
 			NoCloudInterface.HandleStatChange += this.OnCloudChanged;
 			NoCloudInterface.AddObserver(this.mCloudKey);
 			
-			this.mIntStat.HandleSave += this.OnIntStatSave;
+			this.mIntStat.HandleSaveStat += this.OnIntStatSave;
 		}
 			break;
 		case StatType.kFloat:{
@@ -123,7 +123,7 @@ public class NoCloudStat : MonoBehaviour {
 			if(lValues!=null){
 				if(lValues.Count>0){
 					if(lValues[0] is float){
-						this.mFloatStat.Set((float)lValues[0]);
+						this.mFloatStat.SetStat((float)lValues[0]);
 					}
 				}
 			}
@@ -131,7 +131,7 @@ public class NoCloudStat : MonoBehaviour {
 			NoCloudInterface.HandleStatChange += this.OnCloudChanged;
 			NoCloudInterface.AddObserver(this.mCloudKey);
 			
-			this.mFloatStat.HandleSave += this.OnFloatStatSave;
+			this.mFloatStat.HandleSaveStat += this.OnFloatStatSave;
 		}
 			break;
 		case StatType.kBool:{
@@ -148,7 +148,7 @@ public class NoCloudStat : MonoBehaviour {
 
 					NoDebug.Log ("the bool stat string:"+(string)lValues[0] +" w/ int of "+lInt);
 					if(lIsSuccess){
-						this.mBoolStat.Set(lInt>0);	
+						this.mBoolStat.SetStat(lInt>0);	
 					}					
 				}
 			}
@@ -156,7 +156,7 @@ public class NoCloudStat : MonoBehaviour {
 			NoCloudInterface.HandleStatChange += this.OnCloudChanged;
 			NoCloudInterface.AddObserver(this.mCloudKey);
 			
-			this.mBoolStat.HandleSave += this.OnBoolStatSave;
+			this.mBoolStat.HandleSaveStat += this.OnBoolStatSave;
 		}
 			break;
 
@@ -174,17 +174,17 @@ public class NoCloudStat : MonoBehaviour {
 		switch(this.mType){
 		case StatType.kString:{
 			if(obj[0] is string)
-				this.mStringStat.Set((string)obj[0]);
+				this.mStringStat.SetStat((string)obj[0]);
 		}
 			break;
 		case StatType.kInt:{
 			if(obj[0] is int)
-				this.mIntStat.Set((int)obj[0]);
+				this.mIntStat.SetStat((int)obj[0]);
 		}
 			break;
 		case StatType.kFloat:{
 			if(obj[0] is float)
-				this.mFloatStat.Set((float)obj[0]);
+				this.mFloatStat.SetStat((float)obj[0]);
 		}
 			break;
 		case StatType.kBool:{
@@ -192,7 +192,7 @@ public class NoCloudStat : MonoBehaviour {
 			// Unlike the load path, the parse result is not checked, so a failed parse sets the
 			// stat to whatever int came back.
 			int lInt = NoXML.ToInt((string)obj[0],out lIsSuccess); 
-			this.mBoolStat.Set(lInt>0);
+			this.mBoolStat.SetStat(lInt>0);
 		}
 			break;
 
@@ -224,7 +224,7 @@ public class NoCloudStat : MonoBehaviour {
 		}
 		
 		if(this.mUpdateConditions==UpdateConditions.kGreaterThan){
-			if(inString.Length>this.mStringStat.Value().Length){
+			if(inString.Length>this.mStringStat.Get().Length){
 				NoCloudInterface.SaveString(this.mStringStat.mKey,inString);
 			}
 		}
@@ -239,13 +239,13 @@ public class NoCloudStat : MonoBehaviour {
 		if(this.mUpdateConditions==UpdateConditions.kGreaterThan){
 			// Compared against the current local value, so with kGreaterThan a save of 5 over a
 			// stored 7 never reaches the cloud.
-			if(inFloat>this.mFloatStat.Value()){
+			if(inFloat>this.mFloatStat.Get()){
 				NoCloudInterface.SaveFloat(this.mFloatStat.mKey,inFloat);
 			}
 		}
 		
 		if(this.mUpdateConditions==UpdateConditions.kLessThan){
-			if(inFloat<this.mFloatStat.Value()){
+			if(inFloat<this.mFloatStat.Get()){
 				NoCloudInterface.SaveFloat(this.mFloatStat.mKey,inFloat);
 			}
 		}
@@ -258,13 +258,13 @@ public class NoCloudStat : MonoBehaviour {
 		}
 		
 		if(this.mUpdateConditions==UpdateConditions.kGreaterThan){
-			if(inInt>this.mIntStat.Value()){
+			if(inInt>this.mIntStat.Get()){
 				NoCloudInterface.SaveInt(this.mIntStat.mKey,inInt);
 			}
 		}
 		
 		if(this.mUpdateConditions==UpdateConditions.kLessThan){
-			if(inInt<this.mIntStat.Value()){
+			if(inInt<this.mIntStat.Get()){
 				NoCloudInterface.SaveInt(this.mIntStat.mKey,inInt);
 			}
 		}

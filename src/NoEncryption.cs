@@ -1,4 +1,6 @@
 using System;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 public class NoEncryption
@@ -14,6 +16,40 @@ public class NoEncryption
     private static string privateKey = null;
 
     public static void SaveEncryption(string key, string type, string value)
+    {
+        PlayerPrefs.SetString(key, Crypt(value));
+    }
+
+    private static string LoadEncryption(string key, string defaultValue)
+    {
+        return PlayerPrefs.HasKey(key) ? Decrypt(PlayerPrefs.GetString(key)) : defaultValue;
+    }
+
+    // AES with the derived key; the random vector is kept in front of the encrypted bytes.
+    private static string Crypt(string value)
+    {
+        using(Aes aes = Aes.Create())
+        {
+            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(DeriveKey()));
+            byte[] encrypted = aes.EncryptCbc(Encoding.UTF8.GetBytes(value), aes.IV);
+            byte[] saved = new byte[aes.IV.Length + encrypted.Length];
+            aes.IV.CopyTo(saved, 0);
+            encrypted.CopyTo(saved, aes.IV.Length);
+            return Convert.ToBase64String(saved);
+        }
+    }
+
+    private static string Decrypt(string saved)
+    {
+        using(Aes aes = Aes.Create())
+        {
+            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(DeriveKey()));
+            byte[] bytes = Convert.FromBase64String(saved);
+            return Encoding.UTF8.GetString(aes.DecryptCbc(new ReadOnlySpan<byte>(bytes, 16, bytes.Length - 16), new ReadOnlySpan<byte>(bytes, 0, 16)));
+        }
+    }
+
+    private static string DeriveKey()
     {
         if(privateKey == null)
         {
@@ -61,6 +97,8 @@ public class NoEncryption
 
             privateKey = keys[0];
         }
+
+        return privateKey;
     }
 
     public static void SetInt(string key, int value)
@@ -75,6 +113,31 @@ public class NoEncryption
     public static void SetString(string key, string value)
     {
         SaveEncryption(key, "String", value);
+    }
+
+    public static void SetBool(string key, bool value)
+    {
+        SaveEncryption(key, "Bool", value.ToString());
+    }
+
+    public static int GetInt(string key)
+    {
+        return int.Parse(LoadEncryption(key, "0"));
+    }
+
+    public static float GetFloat(string key)
+    {
+        return float.Parse(LoadEncryption(key, "0"));
+    }
+
+    public static string GetString(string key)
+    {
+        return LoadEncryption(key, string.Empty);
+    }
+
+    public static bool GetBool(string key)
+    {
+        return bool.Parse(LoadEncryption(key, bool.FalseString));
     }
 
     public static void DeleteKey(string key)

@@ -60,11 +60,11 @@ public class NoGameCenterLeaderboardSync : MonoBehaviour {
 		// wins over a float one.
 		if(this.mSyncCondition==SyncConditions.kMissMatch){
 			if(this.mLeaderboardInfos[mIndex].mIntStat!=null){
-				if(lValue<=this.mLeaderboardInfos[mIndex].mIntStat.Value()){
+				if(lValue<=this.mLeaderboardInfos[mIndex].mIntStat.Get()){
 					
 					// The local value times 100 is turned to an int and its digits reversed, e.g.
 					// 12.34 gives 1234 and then 4321.
-					int lPalindrome = NoString.Reverse(NoMath.FloatToInt(this.mLeaderboardInfos[mIndex].mIntStat.Value()*100));
+					int lPalindrome = NoString.Reverse(NoMath.FloatToInt(this.mLeaderboardInfos[mIndex].mIntStat.Get()*100));
 					
 					Debug.Log("Palindrome "+lPalindrome);
 					
@@ -76,8 +76,8 @@ public class NoGameCenterLeaderboardSync : MonoBehaviour {
 				}
 			}else{
 				//kFloatValue
-				if(lValue<=this.mLeaderboardInfos[mIndex].mFloatStat.Value()){
-					int lPalindrome = NoString.Reverse(NoMath.FloatToInt(this.mLeaderboardInfos[mIndex].mFloatStat.Value()*100));
+				if(lValue<=this.mLeaderboardInfos[mIndex].mFloatStat.Get()){
+					int lPalindrome = NoString.Reverse(NoMath.FloatToInt(this.mLeaderboardInfos[mIndex].mFloatStat.Get()*100));
 					
 					NoDebug.Log("Palindrome "+lPalindrome);
 					
@@ -94,12 +94,12 @@ public class NoGameCenterLeaderboardSync : MonoBehaviour {
 			// 100.
 			if(mLeaderboardInfos[mIndex].mIntStat!=null){
 				
-				int lPalindrome = NoString.Reverse(NoMath.FloatToInt(mLeaderboardInfos[mIndex].mIntStat.Value()));
+				int lPalindrome = NoString.Reverse(NoMath.FloatToInt(mLeaderboardInfos[mIndex].mIntStat.Get()));
 				
 				NoGameCenter.sInstance.ReportScore(lPalindrome,this.mLeaderboardInfos[this.mIndex].mLeaderboardId);
 				
 			}else{
-				int lPalindrome = NoString.Reverse(NoMath.FloatToInt(mLeaderboardInfos[mIndex].mFloatStat.Value()*100));
+				int lPalindrome = NoString.Reverse(NoMath.FloatToInt(mLeaderboardInfos[mIndex].mFloatStat.Get()*100));
 				
 				string lString = string.Format("{0:D24}",lPalindrome);
 				

@@ -12,6 +12,8 @@ public class NoLine : MonoBehaviour
 
 	public bool mIsDrawNormals;
 	public float mNormalSize;
+	public Section mSection;
+	[HideInInspector] public Position[] mPositions;
 	[HideInInspector][SerializeField] private float mDistance;
 	[HideInInspector][SerializeField] private float[] mDistances;
 	private List<RotationInfo> mRotationInfos;
@@ -23,6 +25,11 @@ public class NoLine : MonoBehaviour
 	void Awake()
 	{
 		mTransform = transform;
+
+		// Computes at start what the editor keeps serialized for the line.
+		UpdateRotations();
+		UpdateDistances();
+		UpdatePositions();
 	}
 
     public Vector3[] points
@@ -31,6 +38,113 @@ public class NoLine : MonoBehaviour
         {
             for (int i = 0; i < value.Length; i++)
                 value[i] = mTransform.TransformPoint(value[i]);
+
+            SetPositions(value);
+        }
+    }
+
+    public void GetNearestPosition(Vector3 inPosition, out Vector3 outPosition, out Vector3 outDirection)
+    {
+        FindNearest(inPosition, out outPosition, out outDirection);
+    }
+
+    public float GetDistanceFromEnd(Vector3 inPosition)
+    {
+        Vector3 position, direction;
+        return GetLength() - FindNearest(inPosition, out position, out direction);
+    }
+
+    public void GetPointComponents(int inIndex, out Vector3 outA, out Vector3 outB, out Vector3 outP)
+    {
+        outA = mPositions[inIndex].mPosition;
+        outB = mPositions[inIndex + 1].mPosition;
+        outP = (outB - outA).normalized;
+    }
+
+    public Vector3 GetRight(float inDistance, float inAmount)
+    {
+        Vector3 direction;
+        GetPointAtDistance(inDistance, out direction);
+        return Vector3.Cross(Vector3.up, direction).normalized * inAmount;
+    }
+
+    public Vector3 GetLeft(float inDistance, float inAmount)
+    {
+        return -GetRight(inDistance, inAmount);
+    }
+
+    public float GetLength()
+    {
+        float length = 0.0f;
+        for (int i = 1; i < mPositions.Length; i++)
+            length += Vector3.Distance(mPositions[i - 1].mPosition, mPositions[i].mPosition);
+        return length;
+    }
+
+    // Past either end the point stays on the end of the line.
+    public Vector3 GetPointAtDistance(float inDistance, out Vector3 outDirection)
+    {
+        outDirection = Vector3.forward;
+        for (int i = 1; i < mPositions.Length; i++)
+        {
+            Vector3 segment = mPositions[i].mPosition - mPositions[i - 1].mPosition;
+            float length = segment.magnitude;
+            outDirection = segment.normalized;
+
+            if (inDistance <= length || i == mPositions.Length - 1)
+                return mPositions[i - 1].mPosition + outDirection * Mathf.Clamp(inDistance, 0.0f, length);
+
+            inDistance -= length;
+        }
+        return mPositions[0].mPosition;
+    }
+
+    // Returns the distance along the line of the nearest point.
+    private float FindNearest(Vector3 inPosition, out Vector3 outPosition, out Vector3 outDirection)
+    {
+        float nearest = float.MaxValue;
+        float along = 0.0f;
+        float nearestAlong = 0.0f;
+        outPosition = mPositions[0].mPosition;
+        outDirection = Vector3.forward;
+
+        for (int i = 1; i < mPositions.Length; i++)
+        {
+            Vector3 start = mPositions[i - 1].mPosition;
+            Vector3 segment = mPositions[i].mPosition - start;
+            float length = segment.magnitude;
+            float t = length > 0.0f ? Mathf.Clamp01(Vector3.Dot(inPosition - start, segment) / (length * length)) : 0.0f;
+            Vector3 point = start + segment * t;
+
+            if ((inPosition - point).sqrMagnitude < nearest)
+            {
+                nearest = (inPosition - point).sqrMagnitude;
+                outPosition = point;
+                outDirection = segment.normalized;
+                nearestAlong = along + length * t;
+            }
+            along += length;
+        }
+        return nearestAlong;
+    }
+
+    private void UpdatePositions()
+    {
+        Vector3[] points = new Vector3[mTransform.childCount];
+        for (int i = 0; i < points.Length; i++)
+            points[i] = mTransform.GetChild(i).position;
+
+        SetPositions(points);
+    }
+
+    private void SetPositions(Vector3[] inPoints)
+    {
+        mPositions = new Position[inPoints.Length];
+        for (int i = 0; i < inPoints.Length; i++)
+        {
+            mPositions[i] = new Position();
+            mPositions[i].mPosition = inPoints[i];
+            mPositions[i].mY = inPoints[i].y;
         }
     }
 
@@ -157,6 +271,8 @@ public class NoLine : MonoBehaviour
         int pointCount = mTransform.childCount;
         for(int i = 0; i < pointCount; i++)
             mTransform.GetChild(i).localPosition = mWorldRotations[i] * mWorldRotations[0] * mTransform.GetChild(i).localPosition;
+
+        UpdatePositions();
     }
 
     private void UpdateWorldRotations()
@@ -167,6 +283,13 @@ public class NoLine : MonoBehaviour
 
         for(int i = 1; i < pointCount; i++)
             mWorldRotations[i] = mRotations[i] * mWorldRotations[i - 1];
+    }
+
+    [Serializable]
+    public class Position
+    {
+        public Vector3 mPosition;
+        public float mY;
     }
 
     [Serializable]

@@ -57,6 +57,12 @@ public class NoLinePoint : MonoBehaviour
         #endif
     }
 
+    public void DrawGizmos()
+    {
+        Gizmos.color = Color.yellow;
+        Gizmos.DrawSphere(transform.position, mRadius);
+    }
+
     void OnLineMoved()
     {
         TranslatePercentOfLine(mPercent);

@@ -20,10 +20,46 @@ public class NoLinePointMover : MonoBehaviour
     public float mVel;
     public NoLinePoint mLinePoint;
     public Repeat mRepeat;
+    public float mPosition;
+    public float mSpeed;
+    public float mSpeedAim;
+
+    // The line is the point's own, so both ways of moving work on the same line.
+    public NoLine mLine
+    {
+        get { return mLinePoint.mLine; }
+        set { mLinePoint.mLine = value; }
+    }
 
     void Awake()
     {
         mLinePoint = GetComponent<NoLinePoint>();
+    }
+
+    // Moves the transform mPosition units along the line, the speed easing toward its aim.
+    public void ApplyMovement()
+    {
+        mSpeed = Mathf.Lerp(mSpeed, mSpeedAim, Time.deltaTime);
+        mPosition += mSpeed * Time.deltaTime;
+
+        Vector3 direction;
+        transform.position = mLine.GetPointAtDistance(mPosition, out direction);
+
+        float overage = mPosition - mLine.GetLength();
+        if(overage >= 0)
+        {
+            if(HandleEndOfLine != null)
+                HandleEndOfLine();
+
+            if(HandleEndOfLineWithOverage != null)
+                HandleEndOfLineWithOverage(overage);
+        }
+    }
+
+    public void Stop()
+    {
+        mSpeed = 0;
+        mSpeedAim = 0;
     }
 
     void Update()

@@ -12,7 +12,7 @@ public class NoMoreGames : MonoBehaviour {
 
 	#region Events
 	private void OnButtonUp(){
-		MoreApps.showMoreApps();
+		Chartboost.MoreApps.showMoreApps();
 	}
 	#endregion
 }

@@ -16,5 +16,10 @@ public class NoPickupInfo{
 	
 	#endregion
 
+	#region Interface
+	public void Apply(NoPickup inPickup){
+		inPickup.GetComponent<SphereCollider>().radius = this.mRadius;
+	}
+	#endregion
 
 }

@@ -82,6 +82,15 @@ public partial class NoPlane : MonoBehaviour
         UpdateMesh(tris, verts, uvs);
     }
 
+    public void UpdateMesh(int[] tris, Vector3[] verts, Vector2[] uvs)
+    {
+        mMesh.vertices = verts;
+        mMesh.uv = uvs;
+        mMesh.triangles = tris;
+        mMesh.RecalculateBounds();
+        mIsBuilt = true;
+    }
+
     public Vector2[] uvs
     {
         set 

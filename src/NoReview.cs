@@ -43,7 +43,7 @@ public class NoReview : MonoBehaviour {
 	}
 
 	void OnAcceptHit(){
-		mIsReviewedStat.Set(true);		
+		mIsReviewedStat.SetStat(true);		
 		
 		// The app ID sits between the two URL halves.
 		Application.OpenURL(sReviewURLPartA + mAppId + sReviewURLPartB);
@@ -54,7 +54,7 @@ public class NoReview : MonoBehaviour {
 	
 	void OnDeclineHit(){
 		// Setting -1 restarts the launch count.
-		mLaunchCountStat.Set(-1);
+		mLaunchCountStat.SetStat(-1);
 
 
 		this.Hide(true);

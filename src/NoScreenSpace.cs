@@ -5,6 +5,21 @@ public class NoScreenSpace : MonoBehaviour {
 
 
 	private Transform mTransform;
+	private float mPercentX;
+
+	/// <summary>
+	/// The x position as a fraction of the screen width from its left edge, e.g. 0.5 at the centre.
+	/// </summary>
+	public float percentX{
+		get { return this.mPercentX; }
+		set {
+			this.mPercentX = value;
+			Camera lCamera = Camera.main;
+			Vector3 lPos = this.transform.position;
+			lPos.x = lCamera.ScreenToWorldPoint(new Vector3(value*lCamera.pixelWidth,0,0)).x;
+			this.transform.position = lPos;
+		}
+	}
 
 	#region Initialize
 	private void Awake(){

@@ -29,6 +29,12 @@ public partial class NoScreenSpaceCamera : MonoBehaviour {
 
 	private Transform mTransform;
 
+	/// <summary>
+	/// The screen width for a height of one, e.g. 1.5 at 960x640.
+	/// </summary>
+	public float aspectRatioWidth{
+		get { return this.mWidth/this.mHeight; }
+	}
 
 
 
@@ -44,6 +50,7 @@ public partial class NoScreenSpaceCamera : MonoBehaviour {
 		sInstance = this;
 		mCamera = Camera.main;
 		this.SetBounds();
+		NoMouse.HandleMousePosition += delegate(Vector3 inPos) { this.OnMousePosition(new Vector3[] { inPos }); };
 	}
 
 	private void OnDestroy(){
@@ -78,6 +85,15 @@ public partial class NoScreenSpaceCamera : MonoBehaviour {
 
 		this.SetDimensions();
 
+	}
+
+	/// <summary>
+	/// Parents the camera to a new object at its position.
+	/// </summary>
+	private void CreateParent(){
+		GameObject lParent = new GameObject(this.mCamera.name + "Parent");
+		lParent.transform.position = this.mCamera.transform.position;
+		this.mCamera.transform.parent = lParent.transform;
 	}
 
 	private void SetDimensions(){
@@ -129,6 +145,13 @@ public partial class NoScreenSpaceCamera : MonoBehaviour {
 	#endregion
 
 	#region Interface
+	/// <summary>
+	/// Moves the camera's parent, and the camera with it, to the world position.
+	/// </summary>
+	public void SetWorldPos(Vector3 inPos){
+		this.mCamera.transform.parent.position = inPos;
+	}
+
 	public void SetDebugAspectRatio(){
 		
 		this.SetDimensions();

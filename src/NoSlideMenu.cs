@@ -16,6 +16,10 @@ public class NoSlideMenu : MonoBehaviour {
 
 	public int mItemCount;
 
+	public NoButton[] mButtons;
+
+	public int mInitialButton;
+
 	private bool mIsSliding;
 	
 	#region Delegates

@@ -22,7 +22,7 @@ public class NoSlideMenuItem : MonoBehaviour
 
     private void OnSlideMenuSettings(NoSlideMenu inSlideMenu)
     {
-        if (!mMenuName.Equals(inSlideMenu.mSlideMenuName))
+        if (!mMenuName.Equals(inSlideMenu.mMenuName))
             return;
 
         mItemCount = inSlideMenu.mButtons.Length;

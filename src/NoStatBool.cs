@@ -10,6 +10,7 @@ public partial class NoStatBool : MonoBehaviour
     public string mKey;
     public bool mIsEncrypted;
     public bool mInitialBool;
+    private bool mIsLoaded;
     private bool mBool;
 
     public bool value 
@@ -36,7 +37,16 @@ public partial class NoStatBool : MonoBehaviour
     {
         mKey = inKey;
 
-        mBool = mInitialBool;
+        if(PlayerPrefs.HasKey(mKey))
+        {
+            mBool = mIsEncrypted ? NoEncryption.GetBool(mKey) : PlayerPrefs.GetInt(mKey) == 1;
+        }
+        else
+        {
+            mBool = mInitialBool;
+        }
+
+        mIsLoaded = true;
 
         NoActiveStats.AddStatSave(mKey, mIsEncrypted);
     }
@@ -64,6 +74,25 @@ public partial class NoStatBool : MonoBehaviour
     public void Reset()
     {
         mBool = mInitialBool;
+    }
+
+    public bool Get()
+    {
+        return mBool;
+    }
+
+    private void Save()
+    {
+        if(!mIsLoaded)
+            return;
+
+        if(HandleSaveStat != null)
+            HandleSaveStat(mBool);
+
+        if(mIsEncrypted)
+            NoEncryption.SetBool(mKey, mBool);
+        else
+            PlayerPrefs.SetInt(mKey, mBool ? 1 : 0);
     }
 
     public void SetStat(bool inBool)

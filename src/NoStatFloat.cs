@@ -10,6 +10,7 @@ public class NoStatFloat : MonoBehaviour
     public bool mIsEncrypted;
     public string mKey;
     public float mInitialFloat;
+    private bool mIsLoaded;
     private float mFloat;
 
     void Awake()
@@ -30,6 +31,8 @@ public class NoStatFloat : MonoBehaviour
             mFloat = mInitialFloat;
         }
 
+        mIsLoaded = true;
+
         if (gameObject.GetComponent<NoStatFloat>() == null)
             return;
 
@@ -45,7 +48,6 @@ public class NoStatFloat : MonoBehaviour
     {
         Save();
         NoActiveStats.RemoveStatSave(mKey);
-        PlayerPrefs.SetFloat(mKey, mFloat);
     }
 
     void OnApplicationPause(bool inIsPaused)
@@ -62,10 +64,23 @@ public class NoStatFloat : MonoBehaviour
         mFloat = mInitialFloat;
     }
 
+    public float Get()
+    {
+        return mFloat;
+    }
+
     private void Save()
     {
+        if (!mIsLoaded)
+            return;
+
         if (HandleSaveStat != null)
             HandleSaveStat(mFloat);
+
+        if (mIsEncrypted)
+            NoEncryption.SetFloat(mKey, mFloat);
+        else
+            PlayerPrefs.SetFloat(mKey, mFloat);
     }
 
     public void SetStat(float inFloat)

@@ -15,6 +15,7 @@ public partial class NoStatInt : MonoBehaviour
     public int mInitialInt;
     
     private bool mIsInitial;
+    private bool mIsLoaded;
     private int mInt;
 
     void Awake()
@@ -23,7 +24,15 @@ public partial class NoStatInt : MonoBehaviour
 
     void Start()
     {
-        if(mKey.Equals(string.Empty) || mKey == null)
+        Load();
+    }
+
+    /// <summary>
+    /// Reads the value once, at Start or at the first Get or SetStat if that comes earlier (e.g. from another Awake).
+    /// </summary>
+    private void Load()
+    {
+        if(mIsLoaded || string.IsNullOrEmpty(mKey))
             return;
 
         if(!mIsConstant && PlayerPrefs.HasKey(mKey))
@@ -34,6 +43,11 @@ public partial class NoStatInt : MonoBehaviour
         {
             mInt = mInitialInt;
         }
+
+        mIsLoaded = true;
+        NoStatManager.AddStat(this);
+        if(HandleStatChanged != null)
+            HandleStatChanged(mInt);
 
         if(gameObject.GetComponent<NoStatInt>() == null)
             return;
@@ -56,7 +70,6 @@ public partial class NoStatInt : MonoBehaviour
     {
         Save();
         NoActiveStats.RemoveStatSave(mKey);
-        PlayerPrefs.SetInt(mKey, mInt);
     }
 
     void OnApplicationPause(bool inIsPaused)
@@ -73,6 +86,46 @@ public partial class NoStatInt : MonoBehaviour
         mInt = mInitialInt;
     }
 
+    public int Get()
+    {
+        Load();
+        return mInt;
+    }
+
+    private void Save()
+    {
+        if(!mIsLoaded)
+            return;
+
+        if(HandleSaveStat != null)
+            HandleSaveStat(mInt);
+
+        if(mIsEncrypted)
+            NoEncryption.SetInt(mKey, mInt);
+        else
+            PlayerPrefs.SetInt(mKey, mInt);
+    }
+
+    public void ChangeIfHigh(int inInt)
+    {
+        if(inInt > Get())
+            SetStat(inInt);
+    }
+
+    public void Increment(int inInt)
+    {
+        SetStat(Get() + inInt);
+    }
+
+    /// <summary>
+    /// Past inMax the stat is set to inValue; there is no lower bound.
+    /// </summary>
+    public void Limit(int inMax, int inValue)
+    {
+        if(Get() > inMax)
+            SetStat(inValue);
+    }
+
     public void SetStat(int inInt)
     {
         SetStat(inInt, false);
@@ -80,6 +133,8 @@ public partial class NoStatInt : MonoBehaviour
 
     public void SetStat(int inInt, bool inIsSave)
     {
+        Load();
+
         if(mIsConstant && !mIsInitial)
         {
             mInt = inInt;

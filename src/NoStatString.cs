@@ -10,6 +10,7 @@ public partial class NoStatString : MonoBehaviour
     public string mKey;
     public bool mIsEncrypted;
     public string mInitialString;
+    private bool mIsLoaded;
     private string mString;
 
     void Awake()
@@ -30,6 +31,8 @@ public partial class NoStatString : MonoBehaviour
             mString = mInitialString;
         }
 
+        mIsLoaded = true;
+
         if (gameObject.GetComponent<NoStatString>() == null)
             return;
 
@@ -45,7 +48,6 @@ public partial class NoStatString : MonoBehaviour
     {
         Save();
         NoActiveStats.RemoveStatSave(mKey);
-        PlayerPrefs.SetString(mKey, mString);
     }
 
     void OnApplicationPause(bool inIsPaused)
@@ -60,6 +62,25 @@ public partial class NoStatString : MonoBehaviour
     public void Reset()
     {
         mString = mInitialString;
+    }
+
+    public string Get()
+    {
+        return mString;
+    }
+
+    private void Save()
+    {
+        if (!mIsLoaded)
+            return;
+
+        if (HandleSaveStat != null)
+            HandleSaveStat(mString);
+
+        if (mIsEncrypted)
+            NoEncryption.SetString(mKey, mString);
+        else
+            PlayerPrefs.SetString(mKey, mString);
     }
 
     public void SetStat(string inString)

@@ -29,6 +29,9 @@ public partial class NoStoreKit : MonoBehaviour
     private static List<string>   sProductIdentifiers;
     private static List<OnAction> sProductExistsCallback;
 
+    private static OnTransaction sOnTransaction;
+    private static OnFail        sOnFail;
+
     #endregion
 
     #region Unity Editor Variables
@@ -76,6 +79,36 @@ public partial class NoStoreKit : MonoBehaviour
 
     #region Static Methods
 
+    public static bool IsPurchaseAllowed()
+    {
+        return sIsPurchaseAllowed;
+    }
+
+    /// <summary>
+    /// The store's answer reaches the given callbacks (a cancel reaches inOnFail); a purchase under way blocks another.
+    /// </summary>
+    public static void MakePurchase(string inProductIdentifier, int inQuantity, OnTransaction inOnTransaction, OnFail inOnFail)
+    {
+        if (sIsProcessing) return;
+
+        sIsProcessing = true;
+
+        HandleTransactionSuccess -= sOnTransaction;
+        HandleTransactionFail -= sOnFail;
+        HandleTransactionCancel -= sOnFail;
+
+        sOnTransaction = inOnTransaction;
+        sOnFail = inOnFail;
+
+        HandleTransactionSuccess += sOnTransaction;
+        HandleTransactionFail += sOnFail;
+        HandleTransactionCancel += sOnFail;
+
+        if (HandleTransactionStart != null) HandleTransactionStart();
+
+        StoreKitBinding.purchaseProduct(inProductIdentifier, inQuantity);
+    }
+
     public static void AddProduct(string inProductIdentifier, OnAction inOnExistsCallback)
     {
         sProductIdentifiers.Add(inProductIdentifier);
@@ -105,6 +138,19 @@ public partial class NoStoreKit : MonoBehaviour
                     break;
                 }
         }
+    }
+
+    #endregion
+
+    #region Public Methods
+
+    public void EnableNoStoreKit()
+    {
+        sIsPurchaseAllowed = StoreKitBinding.canMakePayments();
+        sIsProcessing = false;
+
+        sProductIdentifiers = new List<string>();
+        sProductExistsCallback = new List<OnAction>();
     }
 
     #endregion

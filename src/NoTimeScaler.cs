@@ -10,6 +10,7 @@ public partial class NoTimeScaler : MonoBehaviour {
 	public float mEnd;
 	public float mDuration;
 	public float mTime;
+	public float mScale;
 	
 	#region Interface
 	
@@ -54,6 +55,20 @@ public partial class NoTimeScaler : MonoBehaviour {
 	public void StartScaling(){
 		this.StartScaling(this.mStart,this.mEnd);
 
+	}
+
+	public void StartScaling(float inStartTimeScale, float inEndTimeScale){
+		this.mStart = inStartTimeScale;
+		this.mEnd = inEndTimeScale;
+		this.mIsRunning = true;
+
+		this.StartCoroutine("Timer");
+	}
+
+	public void SetScale(float inScale){
+		this.mScale = inScale;
+
+		Time.timeScale = this.mScale;
 	}
 
 	public void Stop(){

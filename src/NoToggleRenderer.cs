@@ -6,6 +6,7 @@ public class NoToggleRenderer : MonoBehaviour
 {
     public bool mIsOn;
     public bool mAreChildrenToggled;
+    public bool mIsSizeToFit;
 
     private List<Renderer> mRenderers;
 

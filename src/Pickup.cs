@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public partial class Pickup : MonoBehaviour 
@@ -34,8 +35,8 @@ public partial class Pickup : MonoBehaviour
     {
         // All pickups listen on trigger 0 and compare colliders, so the handler must be removed
         // when disabled.
-        Trigger sTrigCheese = TriggerManager.Instance.GetIndex(0);
-        sTrigCheese.HandleTrigEnter -= OnTrigEnter;
+        NoCollisionEvent sTrigCheese = TriggerManager.Instance.GetIndex(0);
+        sTrigCheese.HandleTriggerEnter -= OnTrigEnter;
 
         // Disabling the collider stops a second pickup while the disable animation plays.
         mCollider.enabled = false;
@@ -46,8 +47,8 @@ public partial class Pickup : MonoBehaviour
     }
     private void OnEnable() 
     {
-        Trigger sTrigCheese = TriggerManager.Instance.GetIndex(0);
-        sTrigCheese.HandleTrigEnter += OnTrigEnter;
+        NoCollisionEvent sTrigCheese = TriggerManager.Instance.GetIndex(0);
+        sTrigCheese.HandleTriggerEnter += OnTrigEnter;
 
         mCollider.enabled = true;
 
@@ -62,6 +63,42 @@ public partial class Pickup : MonoBehaviour
             // Deactivating runs OnDisable, which unsubscribes and plays the hide animation.
             gameObject.SetActive(false);
         }
+    }
+	//-------------------------------------------------------------------------------
+
+	//--------------------------------Coroutines-------------------------------
+    private const float kAnimateTime = 0.25f;
+
+    /// <summary>
+    /// Grows the pickup from nothing to full size, then calls inOnDone if given.
+    /// </summary>
+    private IEnumerator AnimateEnable_(System.Action inOnDone)
+    {
+        for (float aTime = 0f; aTime < kAnimateTime; aTime += Time.deltaTime)
+        {
+            transform.localScale = Vector3.one * (aTime / kAnimateTime);
+            yield return null;
+        }
+        transform.localScale = Vector3.one;
+
+        if (inOnDone != null)
+            inOnDone();
+    }
+    /// <summary>
+    /// Shrinks the pickup to nothing, then calls inOnDone if given.
+    /// </summary>
+    private IEnumerator AnimateDisable_(System.Action inOnDone)
+    {
+        Vector3 aScale = transform.localScale;
+        for (float aTime = 0f; aTime < kAnimateTime; aTime += Time.deltaTime)
+        {
+            transform.localScale = aScale * (1f - aTime / kAnimateTime);
+            yield return null;
+        }
+        transform.localScale = Vector3.zero;
+
+        if (inOnDone != null)
+            inOnDone();
     }
 	//-------------------------------------------------------------------------------
 }

@@ -116,15 +116,18 @@ public class Player : MonoBehaviour
 		Game.sInstance.HandleTurnLeft += OnButtonLeft;
 		Game.sInstance.HandleTurnRight += OnButtonRight;
 		Game.sInstance.HandleBrake += OnBrakeButton;
+		Game.sInstance.HandleGameReady += OnTrackReady;
+		Game.sInstance.HandleRaceStart += OnRaceStart;
+		GetComponent<NoCollisionEvent>().HandleTriggerEnter += OnTrigEnter;
 
 		mTransform = transform;
 		mCarTransform = mTransform.GetChild(0);
 		mCar = mCarTransform.gameObject;
 		mRigidBody = GetComponent<Rigidbody>();
-		mTimeScalar = new NoTimeScaler();
+		mTimeScalar = gameObject.AddComponent<NoTimeScaler>();
 		mLinePoint = GetComponent<NoLinePoint>();
 		mLinePointMover = GetComponent<NoLinePointMover>();
-		mLinePointMover.HandleAtEnd += OnLineMoverAtEnd;
+		mLinePointMover.HandleEndOfLineWithOverage += OnLineMoverAtEnd;
 
 		mState = Player.State.kFree;
 
@@ -254,13 +257,14 @@ public class Player : MonoBehaviour
 	private void OnTrackReady () 
 	{
 		mLockedTransform = new GameObject("Locked").transform;
-		// A freshly created GameObject has no children, so this lookup returns null and the next
-		// call fails.
+		new GameObject("NoLateUpdate").AddComponent<NoLateUpdate>().transform.parent = mLockedTransform;
 		mLockedTransform.FindChild("NoLateUpdate").GetComponent<NoLateUpdate>().mTransform1 = mTransform;
 		mLockedTransform.FindChild("NoLateUpdate").GetComponent<NoLateUpdate>().mTransform2 = mCarTransform;
 
 		// Starts on the first point of section 0's first line.
 		mTransform.position = Track.GetSection(0).mLines[0].mPositions[0].mPosition;
+		mSection = Track.GetSection(0);
+		mLinePointMover.mLine = mSection.mCameraLine;
 	}
 	private void SetState(State inState) 
 	{
@@ -284,6 +288,8 @@ public class Player : MonoBehaviour
 				NoSoundEvent.Play("MOO");
 				mCarTransform.localScale = new Vector3(5, 2, 6);
 			}
+
+			Game.sInstance.FireGameOver();
 		}
 		else if (inState == State.kFollowing)
 		{
@@ -300,7 +306,6 @@ public class Player : MonoBehaviour
 				HandleFree();
 			if (mSection != null)
 			{
-				SetFreeSection(mSection);
 				mSection.SetColState(true);
 			}
 
@@ -437,6 +442,7 @@ public class Player : MonoBehaviour
 
 			mVelMag = mLinePointMover.mSpeed;
 			mLinePointMover.ApplyMovement();
+			Game.sInstance.AddDistance(mLinePointMover.mSpeed * Time.deltaTime);
 			mRigidBody.isKinematic = true;
 			// The speed field is only a placeholder until movement is applied; the gear is chosen
 			// from the rigidbody speed.
@@ -474,13 +480,16 @@ public class Player : MonoBehaviour
 			}
 		}
 
-		// Falling below -100 starts the death spin once; the spin flag keeps it from starting
-		// again.
-		if (mTransform.position.y < -100.0f && !mIsSpinning)
+		// Falling below -100 starts the death spin once; the spin and alive flags keep it from
+		// starting again.
+		if (mTransform.position.y < -100.0f && !mIsSpinning && mIsAlive)
 		{
 			mSpinDis = sSpinDistance;
 			mTimeScalar.SetScale(sDeathTimeScaleStart);
 			mIsSpinning = true;
+
+			if (HandleSpinStart != null)
+				HandleSpinStart();
 
 			NoSoundEvent.Play("GAMEOVERSPIN");
 		}
@@ -504,8 +513,12 @@ public class Player : MonoBehaviour
 				mIsSpinning = false;
 				mIsAlive = false;
 
+				if (HandleSpinStop != null)
+					HandleSpinStop();
 				if (HandleDeath != null)
 					HandleDeath(mRigidBody.velocity);
+
+				SetState(State.kGameOver);
 			}
 			else
 			{

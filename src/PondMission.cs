@@ -51,6 +51,11 @@ public class PondMission : Mission
     {
         mIsEnabled = true;
         Game.sInstance.HandleGameOver += OnGameOver;
+
+        Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+        aPlayer.HandleTriggerHit += OnTriggerHit;
+        aPlayer.HandleSectionExit += OnSectionExit;
+        aPlayer.HandleSectionChanged += OnSectionEnter;
     }
     //-------------------------------------------------------------------------------
 }

@@ -59,7 +59,43 @@ public partial class Section : MonoBehaviour
     //--------------------------------Delegate functions-------------------------------
     private void Awake()
     {
+        mTransform = transform;
+        mIsActive = true;
 
+        // Lines and colliders are the section's children; the four pickup objects are the children
+        // named Coin, Gas, Boost and Drift, and their markers the children named after them with
+        // "Marker" added.
+        foreach (Transform aTransform in mTransform)
+        {
+            if (aTransform.GetComponent<NoLine>() != null)
+                AddLine(aTransform.GetComponent<NoLine>());
+            if (aTransform.GetComponent<Collider>() != null)
+                AddCollider(aTransform.GetComponent<Collider>());
+        }
+
+        mCoin = FindPickup("Coin", mCoinTransforms = new List<Transform>());
+        mGas = FindPickup("Gas", mGasTransforms = new List<Transform>());
+        mBoost = FindPickup("Boost", mBoostTransforms = new List<Transform>());
+        mDrift = FindPickup("Drift", mDriftTransforms = new List<Transform>());
+    }
+    private GameObject FindPickup(string inName, List<Transform> inMarkers)
+    {
+        foreach (Transform aTransform in mTransform)
+        {
+            if (aTransform.name == inName + "Marker")
+                inMarkers.Add(aTransform);
+        }
+
+        Transform aPickup = mTransform.FindChild(inName);
+        return aPickup != null ? aPickup.gameObject : null;
+    }
+    private void OnGameReady()
+    {
+        SetDrift(true);
+    }
+    private void OnBoostActivate()
+    {
+        SetDrift(true);
     }
     private void ActivateDynamicMinObjects()
     {
@@ -165,6 +201,24 @@ public partial class Section : MonoBehaviour
         }
 
         mWorldObjectInfos[mWorldObjectInfos.Length - 1] = inInfo;
+    }
+    public int FindNearestLine(Vector3 inPosition) 
+    {
+        int aNearest = -1;
+        float aNearestDistance = float.MaxValue;
+        Vector3 aPos, aDir;
+
+        for (int i = 0; i < mLines.Length; ++i)
+        {
+            mLines[i].GetNearestPosition(inPosition, out aPos, out aDir);
+            if ((aPos - inPosition).sqrMagnitude < aNearestDistance)
+            {
+                aNearestDistance = (aPos - inPosition).sqrMagnitude;
+                aNearest = i;
+            }
+        }
+
+        return aNearest;
     }
     public void SetColState(bool inIsEnabled) 
     {   

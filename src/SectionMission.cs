@@ -26,6 +26,8 @@ public class SectionMission : Mission
     {
         mIsEnabled = true;
         Game.sInstance.HandleGameOver += OnGameOver;
+
+        ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit += OnSectionExit;
     }
     //-------------------------------------------------------------------------------
 }

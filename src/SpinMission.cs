@@ -37,6 +37,10 @@ public class SpinMission : Mission
         mIsEnabled = true;
 
         Game.sInstance.HandleGameOver += OnGameOver;
+
+        Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+        aPlayer.HandleDeath += OnDeath;
+        aPlayer.HandleSpinStop += OnSpinStop;
     }
     //-------------------------------------------------------------------------------
 }

@@ -51,6 +51,21 @@ public partial class tk2dSystem : ScriptableObject
 		new tk2dAssetPlatform("", 1.0f) // default platform
 	};
 
+    // The single instance: the one in Resources, else a new one.
+    public static tk2dSystem inst
+    {
+        get
+        {
+            if (_inst == null)
+            {
+                _inst = Resources.Load(assetName) as tk2dSystem;
+                if (_inst == null)
+                    _inst = new tk2dSystem();
+            }
+            return _inst;
+        }
+    }
+
     static string currentPlatform;
     public static string CurrentPlatform
     {

@@ -1,0 +1,7 @@
+public class NoLeaderboardManager
+{
+    public static void Submit(NoLeaderboardEntry inEntry)
+    {
+        NoGameCenter.sInstance.ReportScore(inEntry.mScore, inEntry.mBoard);
+    }
+}

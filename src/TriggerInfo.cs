@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TriggerInfo : MonoBehaviour 
+{
+	public enum Type
+	{
+		kJump
+	};
+
+	public Type mType;
+}
