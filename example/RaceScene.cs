@@ -69,8 +69,8 @@ public class RaceScene
 			if (i + 1 < aSections.Length)
 				NewLine("Line1", aSections[i].gameObject, aShapes[i]).mSection = aSections[i + 1];
 		}
-		aSections[1].mCustomBehavior = "Ramp";
 		aSections[3].mCustomBehavior = "Pond";
+		aSections[4].mCustomBehavior = "Finish";
 		aScene.mTrack.mSections = aSections;
 
 		GameObject aGame = New("Game", aScene.mRoot);
@@ -105,8 +105,8 @@ public class RaceScene
 		aScene.mMissionManager = aMissions.AddComponent<MissionManager>();
 		DistanceMission aDistance = Mission<DistanceMission>("Drive 100", "mission.distance", aMissions);
 		aDistance.mDis = 100;
-		SectionMission aSection = Mission<SectionMission>("Leave the ramp", "mission.ramp", aMissions);
-		aSection.mName = "Ramp";
+		SectionMission aSection = Mission<SectionMission>("Leave the finish", "mission.finish", aMissions);
+		aSection.mName = "Finish";
 		aSection.mCount = 1;
 		SpinMission aSpin = Mission<SpinMission>("Spin once", "mission.spin", aMissions);
 		aSpin.mSpinCount = 1;

@@ -176,7 +176,6 @@ public class Car : MonoBehaviour
 	{
 		transform.position = inDock.position;
 		transform.rotation = inDock.rotation;
-		mState = State.kNormal;
 	}
 	
 	public void BoatDeath(bool inIsDead)
@@ -185,12 +184,11 @@ public class Car : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// inBarrel is the barrel hit, or null when the ship's boost spins the car; a dead car stays dead.
+	/// inBarrel is the barrel hit, or null when the ship's boost spins the car.
 	/// </summary>
 	public void BarrelSpinout(GameObject inBarrel)
 	{
-		if(mState != State.kDead)
-			mState = State.kSpinning;
+		mState = State.kSpinning;
 	}
 	
 	// Update is called once per frame

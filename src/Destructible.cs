@@ -12,10 +12,9 @@ public class Destructible : MonoBehaviour
 
 	private bool		mIsPlaced		= false;
 	private Vector3		mPlacedPosition;
-	private Quaternion	mPlacedRotation;
 
 	/// <summary>
-	/// The placed pose is taken on the first reset, since a block may still be inactive and not
+	/// The placed position is taken on the first reset, since a block may still be inactive and not
 	/// awake when the ship first resets it.
 	/// </summary>
 	public void Reset()
@@ -23,12 +22,10 @@ public class Destructible : MonoBehaviour
 		if(!mIsPlaced)
 		{
 			mPlacedPosition	= transform.localPosition;
-			mPlacedRotation	= transform.localRotation;
 			mIsPlaced		= true;
 		}
 
 		transform.localPosition	= mPlacedPosition - Vector3.up * mDepth;
-		transform.localRotation	= mPlacedRotation;
 	}
 
 	public IEnumerator ShipMove()

@@ -144,9 +144,9 @@ public class NoCloudStat : MonoBehaviour {
 					// as true.
 					bool lIsSuccess=false;
 					
-					int lInt = NoXML.ToInt((string)lValues[0],out lIsSuccess); 
+					int lInt = NoXML.ToInt(lValues[0].ToString(),out lIsSuccess); 
 
-					NoDebug.Log ("the bool stat string:"+(string)lValues[0] +" w/ int of "+lInt);
+					NoDebug.Log ("the bool stat string:"+lValues[0] +" w/ int of "+lInt);
 					if(lIsSuccess){
 						this.mBoolStat.SetStat(lInt>0);	
 					}					
@@ -191,7 +191,7 @@ public class NoCloudStat : MonoBehaviour {
 			bool lIsSuccess=false;
 			// Unlike the load path, the parse result is not checked, so a failed parse sets the
 			// stat to whatever int came back.
-			int lInt = NoXML.ToInt((string)obj[0],out lIsSuccess); 
+			int lInt = NoXML.ToInt(obj[0].ToString(),out lIsSuccess); 
 			this.mBoolStat.SetStat(lInt>0);
 		}
 			break;

@@ -9,7 +9,7 @@ public class NoDontDestroy : MonoBehaviour
         {
             GameObject tGameObject = NoUtil.sDontDestroys[i];
 
-            if (name == tGameObject.name)
+            if (name == tGameObject.name + "(Clone)")
             {
                 Destroy(gameObject);
 

@@ -30,6 +30,7 @@ public class NoLine : MonoBehaviour
 		UpdateRotations();
 		UpdateDistances();
 		UpdatePositions();
+		mLastRotation = mTransform.rotation;
 	}
 
     public Vector3[] points
@@ -204,10 +205,9 @@ public class NoLine : MonoBehaviour
 
 	void Update()
 	{
-		if(mLastRotation != mTransform.localRotation && HandleLineMoved != null)
-			HandleLineMoved();
 		if(mLastRotation != mTransform.rotation)
 		{
+            mLastRotation = mTransform.rotation;
             UpdateWorldRotations();
             UpdateWorldPositions();
             UpdateDistances();

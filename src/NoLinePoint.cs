@@ -140,7 +140,7 @@ public class NoLinePoint : MonoBehaviour
 
     public void TranslateAlongLine(float inAmount)
     {
-        TranslatePercentOfLine(mLastPercent += inAmount);
+        TranslatePercentOfLine(mLastPercent = mPercent + inAmount);
         mPercent = mLastPercent;
     }
 

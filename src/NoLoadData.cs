@@ -47,6 +47,8 @@ public class NoLoadData : MonoBehaviour
         if(mIsDataLoadedOnlyOnce && !NoEncryption.GetBool(kRunOnlyOnceKey))
             NoEncryption.SetBool(kRunOnlyOnceKey, true);
 
+        sIsFirstStart = true;
+
         if(HandleDataLoaded != null)
             HandleDataLoaded(xml);
     }

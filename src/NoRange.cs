@@ -17,7 +17,7 @@ public class NoRange
         mMin = inMin;
         mMax = inMax;
 
-        mValue = (inMax - inMin) * .5f;
+        mValue = inMin + (inMax - inMin) * .5f;
     }
 
     #region Properties
@@ -27,7 +27,7 @@ public class NoRange
         set 
         { 
             mMin = value;
-            mValue = (mMax - mMin) * .5f;
+            mValue = mMin + (mMax - mMin) * .5f;
         } 
     }
 
@@ -36,7 +36,7 @@ public class NoRange
         set
         {
             mMax = value;
-            mValue = (mMax - mMin) * .5f;
+            mValue = mMin + (mMax - mMin) * .5f;
         } 
     }
 

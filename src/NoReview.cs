@@ -28,18 +28,17 @@ public class NoReview : MonoBehaviour {
 	#region Initialize
 
 	private void Awake(){
-
-
+		this.mAcceptButton.HandleButtonTriggered += this.OnAcceptHit;
+		this.mDeclineButton.HandleButtonTriggered += this.OnDeclineHit;
 	}
 	#endregion
 
 	#region Events 
 
 	private void Hide(bool inIsBroadcast){
+		this.gameObject.SetActive(false);
 
-
-
-
+		if(inIsBroadcast && this.HandleHideReview!=null) this.HandleHideReview();
 	}
 
 	void OnAcceptHit(){

@@ -50,15 +50,20 @@ public partial class NoScreenSpaceCamera : MonoBehaviour {
 		sInstance = this;
 		mCamera = Camera.main;
 		this.SetBounds();
-		NoMouse.HandleMousePosition += delegate(Vector3 inPos) { this.OnMousePosition(new Vector3[] { inPos }); };
+		NoMouse.HandleMousePosition += this.OnMousePosition;
 	}
 
 	private void OnDestroy(){
+		NoMouse.HandleMousePosition -= this.OnMousePosition;
 	}
 
 	private void OnDrawGizmos(){
 	}
 
+
+	private void OnMousePosition(Vector3 inMousePosition){
+		this.OnMousePosition(new Vector3[]{ inMousePosition });
+	}
 
 	/// <summary>
 	/// Converts the positions in place, so the caller's array changes.

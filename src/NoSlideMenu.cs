@@ -42,6 +42,7 @@ public class NoSlideMenu : MonoBehaviour {
 	}
 
 	private void Start(){
+		if(this.HandleSettings!=null) this.HandleSettings(this);
 	}
 
 	#endregion
@@ -49,9 +50,11 @@ public class NoSlideMenu : MonoBehaviour {
 	#region Interface
 
 	public void SetMenuOn(){
+		if(this.HandleMenuOn!=null) this.HandleMenuOn();
 	}
 
 	public void SetMenuOff(){
+		if(this.HandleMenuOff!=null) this.HandleMenuOff();
 	}
 
 	#endregion

@@ -18,12 +18,20 @@ public class NoSlideMenuItem : MonoBehaviour
     void Awake()
     {
         mNoScreenSpace = GetComponent<NoScreenSpace>();
+
+        foreach (NoSlideMenu tMenu in FindObjectsOfType(typeof(NoSlideMenu)))
+            tMenu.HandleSettings += OnSlideMenuSettings;
     }
 
     private void OnSlideMenuSettings(NoSlideMenu inSlideMenu)
     {
         if (!mMenuName.Equals(inSlideMenu.mMenuName))
             return;
+
+        inSlideMenu.HandleMenuOn += OnSlideMenuOn;
+        inSlideMenu.HandleMenuOff += OnSlideMenuOff;
+        inSlideMenu.HandleSlideLeft += OnSlideMenuLeft;
+        inSlideMenu.HandleSlideRight += OnSlideMenuRight;
 
         mItemCount = inSlideMenu.mButtons.Length;
         mOffset = 1.0f / (mItemCount - 1);

@@ -102,6 +102,9 @@ public partial class NoStatBool : MonoBehaviour
 
     public void SetStat(bool inBool, bool inIsSave)
     {
+        if(inIsSave && HandleSaveStat != null)
+            HandleSaveStat(inBool);
+
         mBool = inBool;
         if(HandleStatChanged != null)
             HandleStatChanged(mBool);

@@ -90,6 +90,9 @@ public class NoStatFloat : MonoBehaviour
 
     public void SetStat(float inFloat, bool inIsSave)
     {
+        if(inIsSave && HandleSaveStat != null)
+            HandleSaveStat(inFloat);
+
         mFloat = inFloat;
         if(HandleStatChanged != null)
             HandleStatChanged(mFloat);

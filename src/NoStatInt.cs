@@ -112,18 +112,20 @@ public partial class NoStatInt : MonoBehaviour
             SetStat(inInt);
     }
 
+    /// <summary>
+    /// Adds without raising HandleStatChanged; the Limit that follows sets and raises the result.
+    /// </summary>
     public void Increment(int inInt)
     {
-        SetStat(Get() + inInt);
+        mInt = Get() + inInt;
     }
 
     /// <summary>
-    /// Past inMax the stat is set to inValue; there is no lower bound.
+    /// Sets the value, or inValue once past inMax (there is no lower bound), and raises the change.
     /// </summary>
     public void Limit(int inMax, int inValue)
     {
-        if(Get() > inMax)
-            SetStat(inValue);
+        SetStat(Get() > inMax ? inValue : Get());
     }
 
     public void SetStat(int inInt)
@@ -134,6 +136,9 @@ public partial class NoStatInt : MonoBehaviour
     public void SetStat(int inInt, bool inIsSave)
     {
         Load();
+
+        if(inIsSave && HandleSaveStat != null)
+            HandleSaveStat(inInt);
 
         if(mIsConstant && !mIsInitial)
         {

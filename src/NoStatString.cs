@@ -90,6 +90,9 @@ public partial class NoStatString : MonoBehaviour
 
     public void SetStat(string inString, bool inIsSave)
     {
+        if(inIsSave && HandleSaveStat != null)
+            HandleSaveStat(inString);
+
         mString = inString;
         if(HandleStatChanged != null)
             HandleStatChanged(mString);

@@ -42,6 +42,8 @@ public class NoStoreKitPurchase : MonoBehaviour
         enabled = false;
 
         NoStoreKit.AddProduct(mProductIdentifier, OnProductExists);
+
+        GetComponent<NoButton>().HandleButtonTriggered += OnButton;
     }
 
     #endregion
