@@ -115,20 +115,23 @@ public class MissionTests : TestBase
 		mScene = RaceScene.Build();
 		PondMission aPond = Enable<PondMission>(inMission => inMission.mJumpCount = 2);
 		SectionMission aStart = Enable<SectionMission>(inMission => { inMission.mName = ""; inMission.mCount = 1; });
-		SectionMission aFinish = Enable<SectionMission>(inMission => { inMission.mName = "Finish"; inMission.mCount = 1; });
+		SectionMission aFinish = Enable<SectionMission>(inMission => { inMission.mName = "Finish"; inMission.mCount = 2; });
 		Collider aJump = Add<BoxCollider>("Jump");
 		aJump.gameObject.AddComponent<TriggerInfo>();
+		// A pond is left through a section exit, which the finish raises at the end of its line.
+		Section aPondSection = mScene.mTrack.mSections[4];
+		aPondSection.mType = Section.Type.kCheckpoint;
 		bool aIsInPond = false;
-		mScene.mPlayer.HandleSectionChanged += delegate(Section inSection) { aIsInPond = inSection == mScene.mTrack.mSections[3]; };
+		int aCountAtExit = -1;
+		mScene.mPlayer.HandleSectionChanged += delegate(Section inSection) { aIsInPond = inSection == aPondSection; };
+		mScene.mPlayer.HandleSectionExit += delegate(string inName) { if (inName == "Finish") aCountAtExit = (int)typeof(PondMission).GetField("mRunningCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(aPond); };
 
 		for (int i = 0; i < 2000 && !aIsInPond; i++)
 			Host.Step();
 		mScene.mPlayer.SendMessage("OnTriggerEnter", aJump);
-		for (int i = 0; i < 2000 && aIsInPond; i++)
+		for (int i = 0; i < 2000 && aCountAtExit < 0; i++)
 			Host.Step();
-		// Leaving the pond is an exit only when the car turns out of it; the start's exit counts.
-		mScene.mGame.FireTurnLeft();
-		mScene.mPlayer.SendMessage("OnTriggerEnter", aJump);
+		Assert.Equal(0, aCountAtExit);
 		mScene.mGame.FireGameOver();
 		Assert.False(IsAchieved(aPond));
 		Assert.True(IsAchieved(aStart));
