@@ -320,6 +320,8 @@ public partial class NoButton : MonoBehaviour {
 
 	private void TouchTrigger(Vector3 inPos){
 		if(this.mIsClickOnDown==false)return;
+		// With a screen space camera the pointer is tested in world space (OnMouseWorldPosition).
+		if(NoScreenSpaceCamera.sInstance!=null && !this.mIsMouseTrackDisabled)return;
 		
 		if(!this.enabled)return;
 

@@ -83,9 +83,11 @@ public class GuiTests : TestBase
 		string aLog = "";
 		Button(new Vector3(1, 1, 0), b => { b.HandleButtonTriggered += () => aLog += "t"; b.HandleButtonTriggeredRef += r => aLog += r.name; b.HandleButtonTriggeredPos += p => aLog += p; });
 		Button(new Vector3(1, 1, 0), b => { b.mIsGenuineCheck = true; b.HandleButtonTriggered += () => aLog += "genuine"; }).collider2D.enabled = false;
+		// A click-on-down button is tested by one pointer path a frame, so a resting pointer triggers it once.
+		Button(new Vector3(1, 1, 0), b => { b.mIsClickOnDown = true; b.HandleButtonTriggered += () => aLog += "down"; });
 		Host.SetMousePosition(new Vector3(544, 384, 0));
 		Host.Step(3, 1f / 30f);
-		Assert.Equal("tButton(1.0, 1.0, 0.0)", aLog);
+		Assert.Equal("tButton(1.0, 1.0, 0.0)down", aLog);
 		Assert.Empty(Host.Errors);
 	}
 
