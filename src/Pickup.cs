@@ -43,7 +43,8 @@ public partial class Pickup : MonoBehaviour
 
         // Stops the opposite animation so enable and disable do not run at once.
         StopAllCoroutines();
-        StartCoroutine(AnimateDisable_(null));
+        // Hidden when the shrink ends, and enabled again so that activating the object runs OnEnable.
+        StartCoroutine(AnimateDisable_(delegate { gameObject.SetActive(false); enabled = true; }));
     }
     private void OnEnable() 
     {
@@ -60,8 +61,8 @@ public partial class Pickup : MonoBehaviour
         if (inCollider == mCollider)
         {
             NoSoundEvent.Play("COLLIDE_CHEESE");
-            // Deactivating runs OnDisable, which unsubscribes and plays the hide animation.
-            gameObject.SetActive(false);
+            // Disabling the component runs OnDisable, which unsubscribes and plays the hide animation.
+            enabled = false;
         }
     }
 	//-------------------------------------------------------------------------------

@@ -270,11 +270,21 @@ public class SectionPieceTests : TestBase
 		Hit(aTrigger, Add<BoxCollider>("Other"));
 		Assert.True(aPickup.gameObject.activeSelf && !aSound.isPlaying);
 		Hit(aTrigger, aPickup.mCollider);
-		Assert.True(aSound.isPlaying && !aPickup.gameObject.activeSelf && !aPickup.mCollider.enabled);
+		Assert.True(aSound.isPlaying && !aPickup.mCollider.enabled);
 		aSound.Stop();
 		Hit(aTrigger, aPickup.mCollider);
 		Assert.False(aSound.isPlaying);
+		// It shrinks over the next frames, then hides; activated again it grows and listens.
+		Run(4);
+		Assert.True(aPickup.gameObject.activeSelf && aPickup.transform.localScale.x > 0f && aPickup.transform.localScale.x < 1f);
+		Run(6);
+		Assert.True(!aPickup.gameObject.activeSelf && aPickup.transform.localScale == Vector3.zero);
+		aPickup.gameObject.SetActive(true);
+		Run(10);
+		Hit(aTrigger, aPickup.mCollider);
+		Assert.True(aSound.isPlaying && aPickup.transform.localScale == Vector3.one);
 		Assert.Empty(Host.Errors);
+		Assert.DoesNotContain(Host.Logs, inLog => inLog.StartsWith("Coroutine couldn't"));
 	}
 
 	[Fact]
