@@ -45,6 +45,8 @@ public class Boat : MonoBehaviour
 		SectionEvents.BoatDeathRight.Instance				.AddEvent(OnDeathTrigger);
 		SectionEvents.BoatEnd.Instance						.AddEvent(OnEndTriggerEnter);
 		SectionEvents.BoatTrigger.Instance				.AddEvent(OnBoatTrigEnter);
+		mBoatTrigger.gameObject.AddComponent<SectionEventTrigger>().mType	= SectionEventTrigger.Type.kBoatTrigger;
+		mEndTrigger.gameObject.AddComponent<SectionEventTrigger>().mType	= SectionEventTrigger.Type.kBoatEnd;
 
 		Utility.ActivateCollider(mEndTrigger,		false);
 		Utility.ActivateCollider(mDockBeginCol,		false);

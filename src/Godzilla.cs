@@ -17,6 +17,9 @@ public class Godzilla : MonoBehaviour
 	private void Awake()
 	{
 		SectionEvents.GodzillaTrigger.Instance.AddEvent(OnTrigEnter);
+		// Each trigger hands on the car that entered it.
+		foreach(NoCollisionEvent aEvent in mNoCollisionEvents)
+			aEvent.HandleTriggerEnter += delegate(GameObject inGameObject, Collider inCollider) { SectionEvents.GodzillaTrigger.Instance.Raise(inCollider.gameObject, inCollider); };
 		mRotations	= new int[5] { -160, -99, 39, 59, 120 };
 	}
 

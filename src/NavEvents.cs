@@ -1,7 +1,6 @@
 /// <summary>
-/// Events raised by animations along the track. Raise has the form of
-/// NoAnimEventListener.HandleAnimEventInt, so a listener is joined with
-/// `HandleAnimEventInt += NavEvents.X.Instance.Raise`.
+/// Events raised by animations along the track: Traffic joins its cars' NoAnimEventListener
+/// HandleAnimEventInt to TrafficAnimEnd.
 /// </summary>
 public static class NavEvents
 {

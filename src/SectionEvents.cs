@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Events raised by the section set pieces' triggers. Raise has the form of
-/// NoCollisionEvent.HandleTriggerEnter, so a trigger's NoCollisionEvent is joined with
-/// `HandleTriggerEnter += SectionEvents.X.Instance.Raise` and hands on its own GameObject and the
-/// collider that entered.
+/// Events raised by the section set pieces' triggers (SectionEventTrigger, and Godzilla's
+/// NoCollisionEvents), with the object the handler acts on and the collider that entered.
 /// </summary>
 public static class SectionEvents
 {
@@ -31,7 +29,7 @@ public static class SectionEvents
 	public class BarrelHit			: TriggerEvent<BarrelHit> {}
 
 	/// <summary>
-	/// Raised with the ship section's activation: joined to its Section.HandleActivate.
+	/// Raised with the ship section's activation: Ship joins it to its Section.HandleActivate.
 	/// </summary>
 	public class OnShipActivate : GameEvent<OnShipActivate, OnBool>
 	{

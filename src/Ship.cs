@@ -42,6 +42,7 @@ public class Ship : MonoBehaviour
 		}
 		
 		SectionEvents.OnShipActivate.Instance.AddEvent(OnSectionActivated);
+		GetComponent<Section>().HandleActivate += SectionEvents.OnShipActivate.Instance.Raise;
 	}
 
 	private void OnBoostActivated()

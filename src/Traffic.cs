@@ -13,6 +13,12 @@ public class Traffic : MonoBehaviour
 	private void Awake()
 	{
 		NavEvents.TrafficAnimEnd.Instance.AddEvent(OnAnimEvent);
+
+		// Each car's animation ends with an int event on its NoAnimEventListener.
+		foreach(Animation aAnimation in mLeftCarAnimations)
+			aAnimation.GetComponent<NoAnimEventListener>().HandleAnimEventInt += NavEvents.TrafficAnimEnd.Instance.Raise;
+		foreach(Animation aAnimation in mRightCarAnimations)
+			aAnimation.GetComponent<NoAnimEventListener>().HandleAnimEventInt += NavEvents.TrafficAnimEnd.Instance.Raise;
 	}
 
 	/// <summary>

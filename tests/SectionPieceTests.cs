@@ -23,6 +23,15 @@ public class SectionPieceTests : TestBase
 	static string State(Car c) { return Get<object>(c, "mState").ToString(); }
 	static void Run(int n) { Host.Step(n, 1f / 30f); }
 	static void Hit(Component c, Collider inCollider) { c.SendMessage("OnTriggerEnter", inCollider); }
+	// The engine's messages when a collider enters a trigger: each object is told of the other.
+	static void Enter(Collider inTrigger, Collider inOther) { Hit(inTrigger, inOther); Hit(inOther, inTrigger); }
+	// A set piece's trigger collider under inPiece raising the event of the given type.
+	static Collider Trigger(GameObject inPiece, SectionEventTrigger.Type inType)
+	{
+		BoxCollider aCol = Add<BoxCollider>("Trigger", inPiece);
+		aCol.gameObject.AddComponent<SectionEventTrigger>().mType = inType;
+		return aCol;
+	}
 	static Transform Loc(float x, float z) { Transform t = new GameObject("Loc").transform; t.position = new Vector3(x, 0, z); return t; }
 
 	// T on a new inactive object, filled as the scene would before it wakes.
@@ -36,12 +45,10 @@ public class SectionPieceTests : TestBase
 		return aT;
 	}
 
-	// A car whose trigger (NoCollisionEvent) raises the given event with the car first.
-	static Car NewCar(bool inIsLocal, NoCollisionEvent.OnTriggerEvent inRaise = null)
+	static Car NewCar(bool inIsLocal)
 	{
 		Car aCar = Add<Car>("Car");
 		aCar.mGameCol = aCar.gameObject.AddComponent<SphereCollider>();
-		aCar.gameObject.AddComponent<NoCollisionEvent>().HandleTriggerEnter += inRaise;
 		if (inIsLocal) aCar.gameObject.AddComponent<LocalPlayer>();
 		return aCar;
 	}
@@ -55,7 +62,6 @@ public class SectionPieceTests : TestBase
 		aGo.AddComponent<Animation>().clip = new AnimationClip { length = 2f };
 		b.mBoatTransform = aGo.transform;
 		b.mBoatTrigger = Add<SphereCollider>("Trig", aGo);
-		b.mBoatTrigger.gameObject.AddComponent<NoCollisionEvent>().HandleTriggerEnter += BoatTrigger.Instance.Raise;
 		b.mEndTrigger = Add<BoxCollider>("End", aGo);
 		b.mDockBeginCol = Add<BoxCollider>("DockB", aGo);
 		b.mDockEndCol = Add<BoxCollider>("DockE", aGo);
@@ -67,11 +73,11 @@ public class SectionPieceTests : TestBase
 		b.mBoatLocTransforms = b.mLaunchLocTransforms = new Transform[0];
 	}); }
 
-	// The section of a local car after its trigger raised the event.
-	static string Entered(NoCollisionEvent.OnTriggerEvent inRaise)
+	// The section of a local car after it entered the trigger.
+	static string Entered(Collider inTrigger)
 	{
-		Car aCar = NewCar(true, inRaise);
-		Hit(aCar, aCar.mGameCol);
+		Car aCar = NewCar(true);
+		Enter(inTrigger, aCar.mGameCol);
 		return Get<object>(aCar, "mSectionType").ToString();
 	}
 
@@ -86,7 +92,7 @@ public class SectionPieceTests : TestBase
 		Boat aBoat = NewBoat();
 		Assert.True(On(aBoat) == 0 && aBoat.mBoatTrigger.enabled);
 
-		Hit(aBoat.mBoatTrigger, aPlayer.mGameCol);
+		Enter(aBoat.mBoatTrigger, aPlayer.mGameCol);
 		Assert.Equal(3, On(aBoat));
 		Assert.Equal(Vector3.zero, aBoat.transform.position);
 		Assert.Same(aAudio.BoatPlayerLaunch, aAudio.GetComponent<AudioSource>().clip);
@@ -94,7 +100,7 @@ public class SectionPieceTests : TestBase
 
 		// A retrigger while following stops the tweens and keeps the cache: both sides in danger, left wins.
 		aBoat.mDeathLocTransforms[0].position = new Vector3(-100, 0, 0);
-		Hit(aBoat.mBoatTrigger, aPlayer.mGameCol);
+		Enter(aBoat.mBoatTrigger, aPlayer.mGameCol);
 		Assert.Equal(2, aBoat.GetComponents<iTween>().Count(t => t.enabled));
 		Run(75);
 		Assert.Equal(aBoat.mEndDeath[1].position, aBoat.transform.position);
@@ -105,10 +111,13 @@ public class SectionPieceTests : TestBase
 			aPlayer.transform.position = new Vector3(aX, 0, 0);
 			aBoat.gameObject.SetActive(false);
 			aBoat.gameObject.SetActive(true);
-			Hit(aBoat.mBoatTrigger, aPlayer.mGameCol);
+			Enter(aBoat.mBoatTrigger, aPlayer.mGameCol);
 			Run(75);
 			Assert.Equal(aDock.position, aBoat.transform.position);
 		}
+		// Docked and idle, the end trigger is still on but no longer acts.
+		Enter(aBoat.mEndTrigger, aPlayer.mGameCol);
+		Assert.True(aBoat.mEndTrigger.enabled && State(aPlayer) == "kNormal");
 		Assert.Empty(Host.Errors);
 	}
 
@@ -117,17 +126,15 @@ public class SectionPieceTests : TestBase
 	{
 		Boat aBoat = NewBoat(), aOther = NewBoat();
 		aOther.mDockBegin.position = new Vector3(0, 0, -5);
-		aBoat.gameObject.AddComponent<NoCollisionEvent>().HandleTriggerEnter += BoatLaunchRight.Instance.Raise;
-		Car aCar = NewCar(false, BoatEnd.Instance.Raise);
-		Hit(aBoat, aCar.mGameCol);
+		Car aCar = NewCar(false);
+		Enter(Trigger(aBoat.gameObject, SectionEventTrigger.Type.kBoatLaunchRight), aCar.mGameCol);
 		Assert.True(aBoat.transform.position == Vector3.zero && aOther.transform.position.x == 5);
-		BoatDeathLeft.Instance.Raise(aOther.gameObject, aCar.mGameCol);
+		Enter(Trigger(aOther.mBoatTrigger.gameObject, SectionEventTrigger.Type.kBoatDeathLeft), aCar.mGameCol);
 		Assert.True(State(aOther.GetComponent<Car>()) == "kDead" && State(aBoat.GetComponent<Car>()) == "kNormal");
 
-		Hit(aCar, aBoat.mEndTrigger);
 		Assert.Equal("kNormal", State(aCar));
-		Hit(aBoat.mBoatTrigger, aCar.mGameCol);
-		Hit(aCar, aBoat.mEndTrigger);
+		Enter(aBoat.mBoatTrigger, aCar.mGameCol);
+		Enter(aBoat.mEndTrigger, aCar.mGameCol);
 		Assert.Equal("kDead", State(aCar));
 		Assert.Equal(0, On(aBoat));
 		Assert.Empty(Host.Errors);
@@ -158,15 +165,16 @@ public class SectionPieceTests : TestBase
 			Assert.Equal(Math.Sign(aSide), Math.Sign(Get<float>(aStampede, "mOffset")));
 		}
 
-		Assert.Equal("kStampede", Entered(CowStampedeTrigger.Instance.Raise));
+		Assert.Equal("kStampede", Entered(Trigger(aSection, SectionEventTrigger.Type.kCowStampedeTrigger)));
 		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
 	public void GodzillaActivates()
 	{
-		Add<Godzilla>("Godzilla");
-		Assert.Equal("kGodzilla", Entered(GodzillaTrigger.Instance.Raise));
+		BoxCollider aTrigger = Add<BoxCollider>("Trigger");
+		Wake<Godzilla>("Godzilla", g => g.mNoCollisionEvents = new[] { aTrigger.gameObject.AddComponent<NoCollisionEvent>() });
+		Assert.Equal("kGodzilla", Entered(aTrigger));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -182,10 +190,11 @@ public class SectionPieceTests : TestBase
 		Run(60);
 		Assert.True(aBarrel.transform.localRotation == Quaternion.Euler(-90, 180, 45));
 
-		Car aGhost = NewCar(false, BarrelHit.Instance.Raise), aCar = NewCar(true, BarrelHit.Instance.Raise);
-		Hit(aGhost, aBarrel);
+		aBarrel.gameObject.AddComponent<SectionEventTrigger>().mType = SectionEventTrigger.Type.kBarrelHit;
+		Car aGhost = NewCar(false), aCar = NewCar(true);
+		Enter(aBarrel, aGhost.mGameCol);
 		Assert.True(State(aGhost) == "kNormal" && aShadow.mainTexture.width == 64);
-		Hit(aCar, aBarrel);
+		Enter(aBarrel, aCar.mGameCol);
 		Assert.True(State(aCar) == "kSpinning" && aShadow.mainTexture.width == 128);
 		Assert.Empty(Host.Errors);
 	}
@@ -212,7 +221,6 @@ public class SectionPieceTests : TestBase
 		Host.Step();
 		Assert.False(aBoost.activeSelf);
 
-		aShipSection.HandleActivate += OnShipActivate.Instance.Raise;
 		aShipSection.SetIsActive(false);
 		aShipSection.SetIsActive(true);
 		Assert.True(aBlocks[0].transform.localPosition.y == -1f && aBlocks[1].transform.localPosition.y == 0f);
@@ -237,17 +245,18 @@ public class SectionPieceTests : TestBase
 			{
 				(aCars[i] = Add<MeshRenderer>("Car", t.gameObject)).enabled = false;
 				(aAnims[i] = aCars[i].gameObject.AddComponent<Animation>()).clip = new AnimationClip { length = 5f };
+				aCars[i].gameObject.AddComponent<NoAnimEventListener>();
 			}
 			t.mLeftCarAnimations = aAnims[..3]; t.mRightCarAnimations = aAnims[3..];
 			t.mLeftRenderers = aCars[..3]; t.mRightRenderers = aCars[3..];
 		});
 		Assert.True(aCars.All(r => r.enabled) && aAnims.Count(a => a.isPlaying) == 1);
 
-		NoAnimEventListener aListener = Add<NoAnimEventListener>("Listener");
-		aListener.HandleAnimEventInt += NavEvents.TrafficAnimEnd.Instance.Raise;
+		// The playing car's animation ends with its event.
+		Animation aPlaying = Array.Find(aAnims, a => a.isPlaying);
 		foreach (Animation a in aAnims)
 			a.Stop();
-		aListener.SendMessage("OnAnimationEventInt", 0);
+		aPlaying.SendMessage("OnAnimationEventInt", 0);
 		int aLeft = aCars[..3].Count(r => r.enabled);
 		Assert.Equal(4, aLeft + aCars[3..].Count(r => r.enabled));
 		Assert.Single(aAnims, a => a.isPlaying);
