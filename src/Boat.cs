@@ -123,6 +123,7 @@ public class Boat : MonoBehaviour
 			iTween.Stop(this.gameObject);								// Stop where we were, 
 			iTween.Punch(this.gameObject, new Vector3(0.5f, 0.5f, 0.5f), 1f);
 
+			StopAllCoroutines();										// stop an earlier sequence,
 			StartCoroutine(SequenceCoroutine());						// sequence coroutine
 		}
 	}

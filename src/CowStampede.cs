@@ -9,7 +9,7 @@ public class CowStampede : MonoBehaviour
 {
 	private class Cow
 	{
-		private bool			mIsAtEnd			= false;
+		public bool				mIsAtEnd			= false;
 		private float			mDistance			= 0f;
 		private float			mGoalDistance	= 0f;
 		private float			mSpeed				= 0f;
@@ -112,8 +112,7 @@ public class CowStampede : MonoBehaviour
 	{
 		int numFinishedCows = 0;
 		
-		// Runs exactly one frame per cow, then the counter is set to -1 to end the loop; it does
-		// not wait for the cows to arrive.
+		// Runs until every cow has reached its goal, then the counter is set to -1 to end the loop.
 		while(numFinishedCows >=0)
 		{
 			for(int i=0; i<Utility.gSectionStampedeBaseCowCount; i++)				// get each cow to move
@@ -128,7 +127,12 @@ public class CowStampede : MonoBehaviour
 				transform.GetChild(i+1).localRotation = currRot;
 			}
 
-			numFinishedCows = numFinishedCows + 1;
+			numFinishedCows = 0;
+			for(int i=0; i<Utility.gSectionStampedeBaseCowCount; i++)				// count the cows at their goal
+			{
+				if(mCows[i].mIsAtEnd)
+					numFinishedCows = numFinishedCows + 1;
+			}
 
 			if(numFinishedCows >= Utility.gSectionStampedeBaseCowCount)
 			{

@@ -28,8 +28,8 @@ public class OilBarrel : MonoBehaviour
 	private void OnHitBarrel(GameObject inGameObject, Collider inCollider)
 	{
 		Car car = inGameObject.GetComponent<Car>();
-		// Ghost cars pass through without a spinout.
-		if(! Utility.IsCarGhost(car.gameObject))
+		// Only the barrel hit acts; ghost cars pass through without a spinout.
+		if(inCollider == mBarrelCol && ! Utility.IsCarGhost(car.gameObject))
 		{
 			car.BarrelSpinout(this.gameObject);
 			((mShadow.material.GetTexture("_MainTex")) as Texture2D).Resize(128, 128);

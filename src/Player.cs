@@ -184,7 +184,8 @@ public class Player : MonoBehaviour
 	}
 	private void OnBrakeButton ()
 	{
-		// Pressing again releases the brake; while overheated a press can only release it.
+		// Pressing again releases the brake; while overheated a press does nothing, so the brake
+		// cools.
 		if (!mIsBreakOverheated && !mIsBreaking)
 		{
 			NoSoundEvent.Play("STARTBRAKE");
@@ -194,7 +195,7 @@ public class Player : MonoBehaviour
 			// Every new brake press starts cold again.
 			mBreakTemp = 0;
 		}
-		else
+		else if (!mIsBreakOverheated)
 		{
 			mIsBreaking = false;
 
@@ -505,11 +506,10 @@ public class Player : MonoBehaviour
 			mRigidBody.velocity = aSpinVel * 30 * Time.deltaTime;
 			mRigidBody.isKinematic = false;
 
-			// Death fires once the spin has covered sSpinDistance; the velocity passed on is
-			// always zero.
+			// Death fires once the spin has covered sSpinDistance, with the spin velocity; the body
+			// is stopped after.
 			if (mSpinDis < 1f)
 			{
-				mRigidBody.velocity = new Vector3(0f, 0f, 0f);
 				mIsSpinning = false;
 				mIsAlive = false;
 
@@ -517,6 +517,7 @@ public class Player : MonoBehaviour
 					HandleSpinStop();
 				if (HandleDeath != null)
 					HandleDeath(mRigidBody.velocity);
+				mRigidBody.velocity = new Vector3(0f, 0f, 0f);
 
 				SetState(State.kGameOver);
 			}

@@ -111,11 +111,12 @@ public partial class Section : MonoBehaviour
     private void ActivateDynamicMaxObjects()
     {
         GameObject aGameObject;
-        if (mDynamicGameObjects == null)
-            mDynamicGameObjects = new List<GameObject>();
+        // Only the first call spawns a copy at each marker; later calls leave them to
+        // ActivateDynamicMinObjects.
+        if (mDynamicGameObjects != null)
+            return;
+        mDynamicGameObjects = new List<GameObject>();
 
-        // Every call spawns a fresh copy at each marker, so calling repeatedly duplicates the
-        // pickups.
         foreach (Transform aTransform in mGasTransforms)
         {
             aGameObject = (GameObject)Instantiate(mGas, aTransform.position, Quaternion.identity);

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A set piece's trigger collider: raises the section event mType names when a collider enters.
 /// The boat's launch and death events hand on the boat the trigger belongs to (its own object or a
-/// parent); the others hand on the entering car's object. Godzilla joins its own triggers.
+/// parent); the others hand on the entering car's object, and the barrel hit the barrel's collider.
+/// Godzilla joins its own triggers.
 /// </summary>
 public class SectionEventTrigger : MonoBehaviour
 {
@@ -40,7 +41,7 @@ public class SectionEventTrigger : MonoBehaviour
 			case Type.kBoatDeathLeft:		SectionEvents.BoatDeathLeft.Instance.Raise(aBoat.gameObject, inCollider); break;
 			case Type.kBoatDeathRight:		SectionEvents.BoatDeathRight.Instance.Raise(aBoat.gameObject, inCollider); break;
 			case Type.kCowStampedeTrigger:	SectionEvents.CowStampedeTrigger.Instance.Raise(aCar, inCollider); break;
-			case Type.kBarrelHit:			SectionEvents.BarrelHit.Instance.Raise(aCar, inCollider); break;
+			case Type.kBarrelHit:			SectionEvents.BarrelHit.Instance.Raise(aCar, GetComponent<Collider>()); break;
 		}
 	}
 }

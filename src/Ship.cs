@@ -71,9 +71,8 @@ public class Ship : MonoBehaviour
 	{
 		bool mColActivated = inIsActive;
 			
-		// The lane collider is enabled whatever inIsActive says; only the boost and blocks follow
-		// the flag.
-		mCol[mLane].enabled = true;
+		// The lane collider, boost and blocks follow the flag.
+		mCol[mLane].enabled = mColActivated;
 		mBoostTransforms[mLane].gameObject.SetActive(mColActivated);
 		
 		if(mColActivated == false)

@@ -129,6 +129,8 @@ public class RaceTests : TestBase
 		StepUntil(() => aIsOverheated, (int)(Player.sBrakeTime * 30) + 2);
 		Assert.True(IsPlaying("BRAKESMOKE"));
 		Assert.Equal(0f, Mover.mSpeed);
+		// A press while overheated leaves the brake to cool.
+		mScene.mGame.FireBrake();
 		StepUntil(() => aIsCooled, (int)(Player.sBrakeCoolTime * 30) + 2);
 		Assert.False(Field<bool>(mScene.mPlayer, "mIsBreaking"));
 	}
@@ -281,6 +283,8 @@ public class RaceTests : TestBase
 		mScene.mGame.mMode = Game.Mode.kCow;
 		aSection.SetGas(true);
 		Assert.DoesNotContain(aObjects, inObject => inObject.GetComponent<Gas>() != null);
+		// The marker copies are made once: four and the coin.
+		Assert.Equal(5, aObjects.Count);
 
 		Camera.main.farClipPlane = 1f;
 		Host.Step();

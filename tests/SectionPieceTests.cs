@@ -157,6 +157,8 @@ public class SectionPieceTests : TestBase
 			Assert.InRange(Get<float>(aCow, "mSpeed") * Get<float>(aStampede, "mMaxDistance"), 3f - Math.Abs(aOffset), 3f + Math.Abs(aOffset));
 			Assert.True(aT.localPosition.x > -3f && aT.localRotation == Quaternion.Euler(0, 0, aOffset * 15f));
 		}
+		Run(300);
+		Assert.All(Get<Array>(aStampede, "mCows").Cast<object>(), c => Assert.True(Get<bool>(c, "mIsAtEnd")));
 		foreach (float aSide in new[] { aOffset, aOffset, aOffset, -aOffset, -aOffset, -aOffset })
 		{
 			typeof(CowStampede).GetField("mOffset", kAll).SetValue(aStampede, aSide);
@@ -187,6 +189,11 @@ public class SectionPieceTests : TestBase
 		OilBarrel aOil = aGo.AddComponent<OilBarrel>();
 		Material aShadow = (aOil.mShadow = Add<MeshRenderer>("Shadow", aGo)).material;
 		aShadow.mainTexture = new Texture2D(64, 64);
+		// Another barrel, not hit, keeps its shadow.
+		GameObject aOther = new GameObject("Barrel");
+		Add<CapsuleCollider>("Spin", aOther);
+		Material aOtherShadow = (aOther.AddComponent<OilBarrel>().mShadow = Add<MeshRenderer>("Shadow", aOther)).material;
+		aOtherShadow.mainTexture = new Texture2D(64, 64);
 		Run(60);
 		Assert.True(aBarrel.transform.localRotation == Quaternion.Euler(-90, 180, 45));
 
@@ -195,7 +202,7 @@ public class SectionPieceTests : TestBase
 		Enter(aBarrel, aGhost.mGameCol);
 		Assert.True(State(aGhost) == "kNormal" && aShadow.mainTexture.width == 64);
 		Enter(aBarrel, aCar.mGameCol);
-		Assert.True(State(aCar) == "kSpinning" && aShadow.mainTexture.width == 128);
+		Assert.True(State(aCar) == "kSpinning" && aShadow.mainTexture.width == 128 && aOtherShadow.mainTexture.width == 64);
 		Assert.Empty(Host.Errors);
 	}
 
