@@ -9,11 +9,15 @@ public class DistanceMission : Mission
     {
         // Checked once per game over, against the whole run distance.
         if (Game.sInstance.GetDistance() >= mDis)
+        {
+            Game.sInstance.HandleGameOver -= OnGameOver;
             SetCompleted();
+        }
     }
     public override void SetEnabled() 
     {
         mIsEnabled = true;
+        Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
     }
     //-------------------------------------------------------------------------------

@@ -9,11 +9,15 @@ public class DriftMission : Mission
     {
         // Checked once per game over, against the points scored in the run.
         if (Game.sInstance.GetPoints() >= mPoints)
+        {
+            Game.sInstance.HandleGameOver -= OnGameOver;
             SetCompleted();
+        }
     }
     public override void SetEnabled() 
     {
         mIsEnabled = true;
+        Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
     }
     //-------------------------------------------------------------------------------

@@ -60,8 +60,8 @@ public class MissionManager : MonoBehaviour {
     {
         mMissions[mMissionIndexStat.Get()].HandleCompleted -= MissionUp;
 
-        // No lower clamp is applied here, so stepping down from index 0 gives -1.
-        mMissionIndexStat.Increment(-1);
+        // Stepping down from the first mission stays at index 0.
+        mMissionIndexStat.Increment(mMissionIndexStat.Get() > 0 ? -1 : 0);
         mMissionIndexStat.Limit(mMissions.Length - 1, mMissions.Length - 1);
 
         int aIndex = mMissionIndexStat.Get();

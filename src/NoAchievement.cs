@@ -51,7 +51,7 @@ public partial class NoAchievement : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		GameCenter.HandleAchievementsLoaded -= this.UpdateAchievements;
+		NoGameCenter.sInstance.HandleAchievementsLoaded -= OnAchievementsLoaded;
 	}
 	
 	#endregion

@@ -27,6 +27,9 @@ public class NoDataStat : MonoBehaviour
 
     private void OnDataLoaded(XmlDocument inXML)
     {
+        if(inXML.SelectSingleNode("/xml/general[@name='NoLoadData']/stat[@tag='" + mTag + "']") == null)
+            return;
+
         if(mBoolStat != null)
         {
             XmlNodeList xmlNodeList = inXML.SelectNodes("/xml/general[@name='NoLoadData']/stat[@tag='" + mTag + "']");

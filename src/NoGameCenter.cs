@@ -23,8 +23,10 @@ public class NoGameCenter : MonoBehaviour {
 	}
 
 	public void Authenticate(){
-		// Subscribes on every call, so repeated calls add duplicate handlers.
+		// Unsubscribes first, so repeated calls keep one of each handler.
+		GameCenter.HandleAchievementsLoaded -= OnAchievementsLoaded;
 		GameCenter.HandleAchievementsLoaded += OnAchievementsLoaded;
+		GameCenter.HandlePlayerAuthenticated -= OnPlayerAuthenticated;
 		GameCenter.HandlePlayerAuthenticated += OnPlayerAuthenticated;
 
 		// The debug flag wipes achievements and scores instead of signing in.
@@ -47,7 +49,7 @@ public class NoGameCenter : MonoBehaviour {
 	}
 
 	void OnPlayerAuthenticated(){
-		// Authenticate subscribes this handler again each time it runs.
+		// Authenticate keeps one subscription of each handler, so running it here adds none.
 		this.Authenticate();
 	}
 

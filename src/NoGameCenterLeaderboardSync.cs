@@ -47,8 +47,9 @@ public class NoGameCenterLeaderboardSync : MonoBehaviour {
 
 	void OnScoresForIdLoaded(List<GameCenterScore> obj){
 		
-		// Only the first returned score is read, scaled down by 100, e.g. "1234" becomes 12.34.
-		double lValue = Util.ParseDouble(obj[0].value)*0.01;
+		// Only the first returned score is read, its digits reversed back and scaled down by 100, e.g.
+		// "4321" becomes 12.34; a leaderboard with no score yet reads as 0.
+		double lValue = obj.Count>0 ? NoString.Reverse((int)Util.ParseDouble(obj[0].value))*0.01 : 0;
 		
 		if(mIsDebugLog) {
 			

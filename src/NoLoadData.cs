@@ -37,6 +37,9 @@ public class NoLoadData : MonoBehaviour
         WWW www = new WWW(inURL);
         yield return www;
 
+        if(!string.IsNullOrEmpty(www.error))
+            yield break;
+
         XmlDocument xml = new XmlDocument();
         xml.XmlResolver = null;
         xml.LoadXml(www.text);

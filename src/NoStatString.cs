@@ -41,7 +41,7 @@ public partial class NoStatString : MonoBehaviour
 
     void OnDestroy()
     {
-
+        NoActiveStats.RemoveStatSave(mKey);
     }
 
     void OnApplicationQuit()

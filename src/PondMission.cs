@@ -43,6 +43,12 @@ public class PondMission : Mission
     {
         if (mRunningCount >= mJumpCount)
         {
+            Game.sInstance.HandleGameOver -= OnGameOver;
+            Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+            aPlayer.HandleTriggerHit -= OnTriggerHit;
+            aPlayer.HandleSectionExit -= OnSectionExit;
+            aPlayer.HandleSectionChanged -= OnSectionEnter;
+
             SetCompleted();
             mRunningCount = 0;
         }
@@ -50,11 +56,15 @@ public class PondMission : Mission
     public override void SetEnabled() 
     {
         mIsEnabled = true;
+        Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
 
         Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+        aPlayer.HandleTriggerHit -= OnTriggerHit;
         aPlayer.HandleTriggerHit += OnTriggerHit;
+        aPlayer.HandleSectionExit -= OnSectionExit;
         aPlayer.HandleSectionExit += OnSectionExit;
+        aPlayer.HandleSectionChanged -= OnSectionEnter;
         aPlayer.HandleSectionChanged += OnSectionEnter;
     }
     //-------------------------------------------------------------------------------

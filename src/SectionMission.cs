@@ -12,6 +12,9 @@ public class SectionMission : Mission
     {
         if (mRunningCount >= mCount)
         {
+            Game.sInstance.HandleGameOver -= OnGameOver;
+            ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit -= OnSectionExit;
+
             SetCompleted();
             mRunningCount = 0;
         }
@@ -25,8 +28,10 @@ public class SectionMission : Mission
     public override void SetEnabled() 
     {
         mIsEnabled = true;
+        Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
 
+        ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit -= OnSectionExit;
         ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit += OnSectionExit;
     }
     //-------------------------------------------------------------------------------

@@ -12,6 +12,11 @@ public class SpinMission : Mission
     {
         if (mRunningCount >= mSpinCount)
         {
+            Game.sInstance.HandleGameOver -= OnGameOver;
+            Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+            aPlayer.HandleDeath -= OnDeath;
+            aPlayer.HandleSpinStop -= OnSpinStop;
+
             SetCompleted();
             mRunningCount = 0;
         }
@@ -36,10 +41,13 @@ public class SpinMission : Mission
         mIsPlayerAlive = true;
         mIsEnabled = true;
 
+        Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
 
         Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+        aPlayer.HandleDeath -= OnDeath;
         aPlayer.HandleDeath += OnDeath;
+        aPlayer.HandleSpinStop -= OnSpinStop;
         aPlayer.HandleSpinStop += OnSpinStop;
     }
     //-------------------------------------------------------------------------------

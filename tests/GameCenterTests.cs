@@ -50,6 +50,8 @@ public class GameCenterTests : TestBase
 	public void GameCenterAuthenticateSignsInAndRefreshesAchievements()
 	{
 		NoGameCenter aCenter = Add<NoGameCenter>("GameCenter");
+		NoAchievement aGone = Achievement("ach.win");
+		Object.Destroy(aGone.gameObject);
 		NoAchievement aAchievement = Achievement("ach.win");
 		int aLoaded = 0;
 		aCenter.HandleAchievementsLoaded += delegate { aLoaded++; };
@@ -67,7 +69,8 @@ public class GameCenterTests : TestBase
 		aCenter.mDebugDeleteAchievements = false;
 		aCenter.Authenticate();
 		Assert.True(GameCenter.IsAvailable());
-		Assert.True(aLoaded > 0);
+		Assert.Equal(1, aLoaded);
+		Assert.False(Stat(aGone, "mIsReportedStat"));
 		Assert.Equal("ach.win", GameCenter.mCachedAchievements[0].identifier);
 		Assert.True(Stat(aAchievement, "mIsReportedStat"));
 		Assert.True(Stat(aAchievement, "mIsAchievedStat"));
@@ -147,7 +150,8 @@ public class GameCenterTests : TestBase
 	{
 		NoGameCenter aCenter = Add<NoGameCenter>("GameCenter");
 		aCenter.ReportScore(1000, "int");
-		aCenter.ReportScore(1300, "above");
+		// Synced scores are stored digit-reversed: 1231 is 13.21.
+		aCenter.ReportScore(1231, "above");
 		aCenter.ReportScore(1200, "float");
 		Sync(NoGameCenterLeaderboardSync.SyncConditions.kMissMatch,
 			Board("int", 12, true), Board("none", 50, true), Board("above", 12.34f, false), Board("float", 12.34f, false));
@@ -156,7 +160,7 @@ public class GameCenterTests : TestBase
 		Host.Step(10, 1f / 30f);
 		Assert.Equal(new List<long> { 1000, 21 }, GameCenter.GetScores("int"));
 		Assert.Empty(GameCenter.GetScores("none"));
-		Assert.Equal(new List<long> { 1300 }, GameCenter.GetScores("above"));
+		Assert.Equal(new List<long> { 1231 }, GameCenter.GetScores("above"));
 		Assert.Equal(new List<long> { 1200, 4321 }, GameCenter.GetScores("float"));
 		Assert.Empty(Host.Errors);
 	}

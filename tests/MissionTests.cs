@@ -43,6 +43,11 @@ public class MissionTests : TestBase
 		aManager.MissionUp();
 		Assert.Equal(2, aIndex.Get());
 		Assert.Equal("Spin once:False Spin once:True Spin once:False Spin once:True ", aSet);
+
+		aManager.MissionDown();
+		aManager.MissionDown();
+		aManager.MissionDown();
+		Assert.Equal(0, aIndex.Get());
 	}
 
 	[Fact]
@@ -66,7 +71,8 @@ public class MissionTests : TestBase
 		Mission[] aReached = {
 			Enable<BankMission>(inMission => inMission.mCoins = 5),
 			Enable<DistanceMission>(inMission => inMission.mDis = 20),
-			Enable<DriftMission>(inMission => inMission.mPoints = 7)
+			Enable<DriftMission>(inMission => inMission.mPoints = 7),
+			Enable<SpinMission>(inMission => inMission.mSpinCount = 0)
 		};
 		Mission[] aShort = {
 			Enable<BankMission>(inMission => inMission.mCoins = 6),
@@ -78,8 +84,16 @@ public class MissionTests : TestBase
 		mScene.mGame.AddDistance(20.5f);
 		mScene.mGame.AddPoints(7);
 		Assert.DoesNotContain(aReached, inMission => IsAchieved(inMission));
+		// Enabled twice, each completes once.
+		int aCompleted = 0;
+		foreach (Mission aMission in aReached)
+		{
+			aMission.SetEnabled();
+			aMission.HandleCompleted += delegate { aCompleted++; };
+		}
 
 		mScene.mGame.FireGameOver();
+		Assert.Equal(4, aCompleted);
 		Assert.All(aReached, inMission => Assert.True(IsAchieved(inMission)));
 		Assert.DoesNotContain(aShort, inMission => IsAchieved(inMission));
 	}
@@ -116,6 +130,9 @@ public class MissionTests : TestBase
 		PondMission aPond = Enable<PondMission>(inMission => inMission.mJumpCount = 2);
 		SectionMission aStart = Enable<SectionMission>(inMission => { inMission.mName = ""; inMission.mCount = 1; });
 		SectionMission aFinish = Enable<SectionMission>(inMission => { inMission.mName = "Finish"; inMission.mCount = 2; });
+		// Enabled twice, they count each jump and exit once.
+		aPond.SetEnabled();
+		aFinish.SetEnabled();
 		Collider aJump = Add<BoxCollider>("Jump");
 		aJump.gameObject.AddComponent<TriggerInfo>();
 		// A pond is left through a section exit, which the finish raises at the end of its line.
