@@ -82,8 +82,7 @@ public class NoBuoyantVolume : MonoBehaviour
         {
             mVolumeCompletelySubmerged = Mathf.Lerp(mDiameter, 0, Mathf.Clamp01(mDepthRight));
             mVolumeSubmerged = 1 - Mathf.Lerp(mVolumeCompletelySubmerged, 0, Mathf.Clamp01(mDepthRight - mDiameter));
+            mVolumeSubmerged = mDiameter - mVolumeSubmerged;
         }
-
-        mVolumeSubmerged = mDiameter - mVolumeSubmerged;
     }
 }

@@ -45,7 +45,7 @@ public class NoDebug {
 	public static void DrawTrajectory(Vector3 inPos, Vector3 inVel, float inTime, Vector3 inGravity, Color inColor, bool inIsDrawPoint, float inPointTime, Color inPointColor, float inPointSize){
 		float lDist = 9999.0f;
 		
-		float lPointerDist = 9999.0f;
+		float lPointerDist = 0.0f;
 		
 		Vector3 lLastPos  = inPos;
 		
@@ -71,7 +71,7 @@ public class NoDebug {
 				// pulls that sum back by 2.
 				if(lPointerDist>inPointSize){
 					
-					DrawLocator( lPointerC, 1 );
+					DrawLocator( lPointerC, inPointSize, inPointColor );
 					
 					lPointerDist-=2;
 				}

@@ -20,6 +20,7 @@ public class NoLine : MonoBehaviour
 	[SerializeField][HideInInspector] private Quaternion mLastRotation;
 	[HideInInspector][SerializeField] private Quaternion[] mRotations;
 	[HideInInspector][SerializeField] private Quaternion[] mWorldRotations;
+	[HideInInspector][SerializeField] private Vector3[] mLocalPositions;
     [HideInInspector][SerializeField] private Transform mTransform;
 
 	void Awake()
@@ -169,7 +170,7 @@ public class NoLine : MonoBehaviour
 	{
         #if UNITY_EDITOR
 
-        if (!Application.isPlaying)
+        if (!Application.isPlaying && transform.childCount > 1)
         {
             mTransform = transform;
 
@@ -178,7 +179,7 @@ public class NoLine : MonoBehaviour
 			UpdateWorldRotations();
 			UpdateWorldPositions();
 
-			mLastRotation = mTransform.localRotation;
+			mLastRotation = mTransform.rotation;
 
 			if (mIsDrawNormals)
 			{
@@ -234,6 +235,8 @@ public class NoLine : MonoBehaviour
 	public void UpdateRotations()
 	{
         int count = mTransform.childCount - 1;
+        if(count < 1)
+            return;
         mRotations = new Quaternion[count + 2];
 
         for(int i = 1; i < count; i++)
@@ -269,8 +272,15 @@ public class NoLine : MonoBehaviour
     private void UpdateWorldPositions()
     {
         int pointCount = mTransform.childCount;
+        if(mLocalPositions == null || mLocalPositions.Length != pointCount)
+        {
+            mLocalPositions = new Vector3[pointCount];
+            for(int i = 0; i < pointCount; i++)
+                mLocalPositions[i] = mTransform.GetChild(i).localPosition;
+        }
+
         for(int i = 0; i < pointCount; i++)
-            mTransform.GetChild(i).localPosition = mWorldRotations[i] * mWorldRotations[0] * mTransform.GetChild(i).localPosition;
+            mTransform.GetChild(i).localPosition = mWorldRotations[i] * mWorldRotations[0] * mLocalPositions[i];
 
         UpdatePositions();
     }

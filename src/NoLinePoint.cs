@@ -42,6 +42,7 @@ public class NoLinePoint : MonoBehaviour
 
         if (!Application.isPlaying)
         {
+            mTransform = transform;
             mIndex = mTransform.GetSiblingIndex();
 
             if (mLine)
@@ -50,7 +51,7 @@ public class NoLinePoint : MonoBehaviour
             if (mIsDebugDraw)
             {
                 Gizmos.color = Color.yellow;
-                Gizmos.DrawSphere(transform.localPosition, mRadius);
+                Gizmos.DrawSphere(transform.position, mRadius);
             }
         }
 
@@ -72,11 +73,18 @@ public class NoLinePoint : MonoBehaviour
     {
         if (mLine)
         {
+            mLine.HandleLineMoved -= OnLineMoved;
             mLine.HandleLineMoved += OnLineMoved;
             mLine.UpdateRotations();
         }
 
         TranslatePercentOfLine(mPercent);
+    }
+
+    void OnDestroy()
+    {
+        if (mLine)
+            mLine.HandleLineMoved -= OnLineMoved;
     }
 
     public void TranslatePercentOfLine(float inPercent)
@@ -134,7 +142,7 @@ public class NoLinePoint : MonoBehaviour
 
         if(inPercent >= 1.0f)
         {
-            mTransform.position = mTransform.parent.TransformPoint(mLine.transform.TransformPoint(mLine.transform.GetChild(pointCount - 1).localPosition));
+            mTransform.position = mLine.transform.TransformPoint(mLine.transform.GetChild(pointCount - 1).localPosition);
         }
     }
 

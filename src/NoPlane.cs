@@ -64,11 +64,11 @@ public partial class NoPlane : MonoBehaviour
                 else
                 {
                     tris[y * 6 * (mColums - 1) + x * 6] = (y + 1) * mColums + x;
-                    tris[y * 6 * (mColums - 1) + x * 6 + 1] = y * mColums + x;
-                    tris[y * 6 * (mColums - 1) + x * 6 + 2] = y * mColums + (x + 1);
+                    tris[y * 6 * (mColums - 1) + x * 6 + 1] = y * mColums + (x + 1);
+                    tris[y * 6 * (mColums - 1) + x * 6 + 2] = y * mColums + x;
                     tris[y * 6 * (mColums - 1) + x * 6 + 3] = (y + 1) * mColums + x;
-                    tris[y * 6 * (mColums - 1) + x * 6 + 4] = y * mColums + (x + 1);
-                    tris[y * 6 * (mColums - 1) + x * 6 + 5] = (y + 1) * mColums + (x + 1);
+                    tris[y * 6 * (mColums - 1) + x * 6 + 4] = (y + 1) * mColums + (x + 1);
+                    tris[y * 6 * (mColums - 1) + x * 6 + 5] = y * mColums + (x + 1);
                 }
             }
         }

@@ -59,7 +59,7 @@ public class NoSpline : MonoBehaviour
 
     public void SetHandles(Transform inHandle0, Transform inHandle1, Transform inHandle2, Transform inHandle3)
     {
-        if(mHandles == null)
+        if(mHandles == null || mHandles.Length < 4)
             mHandles = new Transform[4];
 
         mHandles[0] = inHandle0;

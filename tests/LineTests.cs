@@ -51,6 +51,7 @@ public class LineTests : TestBase
 		aOther.SetRotationInfo(Quaternion.Euler(0, 90, 0), 1);
 		aOther.UpdateRotations();
 		aOther.ForceWorldUpdate();
+		aOther.ForceWorldUpdate();
 		Near(new Vector3(10, 0, 0), aOther.mPositions[1].mPosition);
 		Assert.Empty(Host.Errors);
 	}
@@ -88,6 +89,7 @@ public class LineTests : TestBase
 		Near(new Vector3(1, 1, 0).normalized, aPoint.transform.rotation * Vector3.right);
 		aPoint.TranslateAlongLine(.5f);
 		Near(new Vector3(10, 10, 10), aPoint.transform.position);
+		aPoint.transform.parent.position = new Vector3(0, 0, 5);
 		aPoint.TranslatePercentOfLine(1);
 		Near(new Vector3(15, 15, 10), aPoint.transform.position);
 
@@ -222,7 +224,7 @@ public class LineTests : TestBase
 		aAwake.mColums = aAwake.mRows = 2;
 		aAwake.mDir = NoPlane.TriangleDir.kRightLeft;
 		aOther.SetActive(true);
-		Assert.Equal(new[] { 2, 0, 1, 2, 1, 3 }, aOther.GetComponent<MeshFilter>().mesh.triangles);
+		Assert.Equal(new[] { 2, 1, 0, 2, 3, 1 }, aOther.GetComponent<MeshFilter>().mesh.triangles);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -270,6 +272,12 @@ public class LineTests : TestBase
 		Vector3 aVelocity = aBody.velocity;
 		Host.Step(.1f);
 		Assert.Equal(aVelocity, aBody.velocity);
+		aVolume.SetIsActive(true);
+		aBody.position = new Vector3(0, 5, 0);
+		Host.Step(.1f);
+		aBody.velocity = Vector3.zero;
+		Host.Step(.1f);
+		Assert.Equal(0f, aBody.velocity.y);
 		Assert.Empty(Host.Errors);
 	}
 }
