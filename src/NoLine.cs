@@ -235,8 +235,6 @@ public class NoLine : MonoBehaviour
 	public void UpdateRotations()
 	{
         int count = mTransform.childCount - 1;
-        if(count < 1)
-            return;
         mRotations = new Quaternion[count + 2];
 
         for(int i = 1; i < count; i++)
