@@ -213,6 +213,8 @@ public partial class NoButton : MonoBehaviour {
 
 		this.mIsInputOver=false;
 
+		Vector3 lOverPos = Vector3.zero;
+
 		foreach(Vector3 lTmp in inPositions){
 			// Strict comparisons, so a point exactly on an edge counts as outside.
 			bool lIsWithinX = ( ( (lPos.x-this.mHalfX) < (lTmp.x) ) &&
@@ -223,6 +225,7 @@ public partial class NoButton : MonoBehaviour {
 
 			if( lIsWithinX &  lIsWithinY){
 				this.mIsInputOver=true;
+				lOverPos = lTmp;
 				break;
 			}
 
@@ -230,10 +233,9 @@ public partial class NoButton : MonoBehaviour {
 		}
 
 		if(this.mIsInputOver){
-			// The genuine check re-tests only the first position against the collider, even if
-			// another one matched.
+			// The genuine check re-tests the matched position against the collider.
 			if(this.mIsGenuineCheck){
-				this.mIsInputOver = this.collider2D.OverlapPoint( inPositions[0] );
+				this.mIsInputOver = this.collider2D.OverlapPoint( lOverPos );
 			}
 		}
 
@@ -327,9 +329,9 @@ public partial class NoButton : MonoBehaviour {
 
 		this.mLastIsInputOver = this.mIsInputOver;
 
-		// Treats the press as inside when within the half-diagonal of the corner at position plus
-		// half size.
-		this.mIsInputOver = ( (new Vector2(this.mTransform.position.x+this.mHalfX,mGameObject.transform.position.y+this.mHalfY)-new Vector2(inPos.x,inPos.y)).magnitude ) <=
+		// Treats the press as inside when within the half-diagonal of the button's centre, the
+		// position Awake moved it to.
+		this.mIsInputOver = ( (new Vector2(this.mTransform.position.x,mGameObject.transform.position.y)-new Vector2(inPos.x,inPos.y)).magnitude ) <=
 			( (new Vector2(0,0)-new Vector2(this.mHalfX,mHalfY)).magnitude  );
 		
 		if(this.mIsInputOver & (!this.mLastIsInputOver) ) this.Trigger();

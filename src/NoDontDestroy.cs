@@ -9,7 +9,7 @@ public class NoDontDestroy : MonoBehaviour
         {
             GameObject tGameObject = NoUtil.sDontDestroys[i];
 
-            if (name == tGameObject.name + "(Clone)")
+            if (name == tGameObject.name || name == tGameObject.name + "(Clone)")
             {
                 Destroy(gameObject);
 
@@ -17,7 +17,8 @@ public class NoDontDestroy : MonoBehaviour
             }
         }
 
-        gameObject.name = gameObject.name.Remove(gameObject.name.Length - 7);
+        if (gameObject.name.EndsWith("(Clone)"))
+            gameObject.name = gameObject.name.Remove(gameObject.name.Length - 7);
 
         NoUtil.sDontDestroys.Add(gameObject);
 

@@ -48,6 +48,10 @@ public class NoMouse : MonoBehaviour
 
     void OnDestroy()
     {
+        // Only the global instance owns the subscriptions; a destroyed duplicate leaves them.
+        if(sGlobalInstance != this)
+            return;
+
         HandleMousePosition = null;
         HandleMouse0Up = null;
         HandleMouse0Down = null;
@@ -81,12 +85,13 @@ public class NoMouse : MonoBehaviour
                     }
                 }
 
-                if(HandleTouchUp != null && Input.GetTouch(i).phase == TouchPhase.Ended)
+                if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     if(mLastTouchIds.Contains(touch.fingerId))
                     {
                         mLastTouchIds.Remove(touch.fingerId);
-                        HandleTouchUp(touch.position);
+                        if(HandleTouchUp != null)
+                            HandleTouchUp(touch.position);
                     }
                 }
             }

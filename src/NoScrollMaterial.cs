@@ -9,8 +9,13 @@ public class NoScrollMaterial : MonoBehaviour
 
     void Awake()
     {
-        mMaterial = new Material(gameObject.renderer.material);
+        mMaterial = new Material(gameObject.renderer.sharedMaterial);
         gameObject.renderer.material = mMaterial;
+    }
+
+    void OnDestroy()
+    {
+        Destroy(mMaterial);
     }
 
     void Update()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 [AddComponentMenu("Prisavio/Gui/NoSlideMenuItem")]
 [RequireComponent(typeof(NoScreenSpace))]
@@ -34,7 +35,7 @@ public class NoSlideMenuItem : MonoBehaviour
         inSlideMenu.HandleSlideRight += OnSlideMenuRight;
 
         mItemCount = inSlideMenu.mButtons.Length;
-        mOffset = 1.0f / (mItemCount - 1);
+        mOffset = mItemCount > 1 ? 1.0f / (mItemCount - 1) : 0.0f;
         mCurrentIndex = mItemNumber - inSlideMenu.mInitialButton - 1;
 
         if (mCurrentIndex >= 0)
@@ -65,23 +66,37 @@ public class NoSlideMenuItem : MonoBehaviour
     private void OnSlideMenuLeft()
     {
         if (gameObject.active)
-            Slide();
+            StartCoroutine(Slide(-1));
     }
 
     private void OnSlideMenuRight()
     {
         if (gameObject.active)
-            Slide();
+            StartCoroutine(Slide(1));
     }
 
-    private void Slide()
+    // Deactivating the object ends a running slide, so the next one starts afresh.
+    void OnDisable()
+    {
+        mIsSliding = false;
+        mTime = 0.0f;
+    }
+
+    // One place left (-1) or right (1); the item leaving at one end comes in at the other.
+    private IEnumerator Slide(int inDirection)
     {
         if(!mIsSliding)
         {
-            if(mCurrentIndex == mItemCount - 1)
+            if(inDirection > 0 && mCurrentIndex == mItemCount - 1)
             {
                 mNoScreenSpace.percentX = -mOffset;
             }
+            else if(inDirection < 0 && mCurrentIndex == 0)
+            {
+                mNoScreenSpace.percentX = mItemCount * mOffset;
+            }
+
+            mCurrentIndex = (mCurrentIndex + inDirection + mItemCount) % mItemCount;
 
             mIsSliding = true;
             while(mTime < 1.0f)
@@ -89,9 +104,12 @@ public class NoSlideMenuItem : MonoBehaviour
                 float time = Time.deltaTime / mTransitionTime;
                 mTime += time;
 
-                mNoScreenSpace.percentX -= time;
+                mNoScreenSpace.percentX += inDirection * time * mOffset;
+
+                yield return null;
             }
 
+            mNoScreenSpace.percentX = mCurrentIndex * mOffset;
             mIsSliding = false;
             mTime = 0.0f;
             

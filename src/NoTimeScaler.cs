@@ -95,7 +95,7 @@ public partial class NoTimeScaler : MonoBehaviour {
 
 		Time.timeScale = mStart;
 
-		// A zero duration skips the loop, leaving timeScale at the start value.
+		// A zero duration skips the loop and goes straight to the end value.
 		while(this.mTime>0& this.mIsRunning){
 			// The tween factor runs 0 to 1, e.g. 1 second left of 4 gives 0.75.
 			float lScale = NoMath.Tween( this.mStart, this.mEnd, 1.0f-(this.mTime/this.mDuration));
@@ -107,6 +107,7 @@ public partial class NoTimeScaler : MonoBehaviour {
 			yield return null;
 		}
 		
+		Time.timeScale = this.mEnd;
 		
 		this.Stop();
 

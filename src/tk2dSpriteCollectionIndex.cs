@@ -9,7 +9,7 @@ public class tk2dSpriteColliderIsland
 	public bool connected = false;
 	
 	public void CopyFrom(tk2dSpriteColliderIsland src) {
-		connected = false;
+		connected = src.connected;
 	}
 }
 

@@ -49,7 +49,7 @@ public class GuiTests : TestBase
 		NoButton aButton = Button(new Vector3(100, 100, 0), b => { b.mIsClickOnDown = b.mIsToggle = true; b.mOnDisplay = aOn; b.mOffDisplay = aOff; b.HandleButtonTriggered += () => aCount++; });
 		Host.Step(0.1f);
 		Assert.Equal(0, aCount);
-		Host.SetMousePosition(new Vector3(100.2f, 100.2f, 0));
+		Host.SetMousePosition(new Vector3(99.8f, 99.8f, 0));
 		Host.Step(0.1f);
 		Host.Step(0.1f);
 		Assert.Equal(1, aCount);
@@ -179,6 +179,7 @@ public class GuiTests : TestBase
 		aMenu.mMenuName = "Main";
 		aMenu.mButtons = new NoButton[3];
 		aMenu.mInitialButton = 1;
+		aMenu.mTransitionTime = 1;
 		var aItems = new List<NoSlideMenuItem>();
 		foreach (string aName in new[] { "Main", "Main", "Main", "Other" })
 		{
@@ -194,6 +195,12 @@ public class GuiTests : TestBase
 		aItems[0].transform.position = Vector3.zero;
 		aMenu.SetMenuOn();
 		Assert.Equal(7.5f, X(0));
+		aItems[0].SendMessage("OnSlideMenuRight");
+		aItems[1].SendMessage("OnSlideMenuLeft");
+		Host.Step(5, 0.1f);
+		Assert.True(X(0) < -8 && X(1) > 8);
+		Host.Step(6, 0.1f);
+		Assert.Equal(new[] { -7.5f, 7.5f }, new[] { X(0), X(1) });
 		Assert.Empty(Host.Errors);
 	}
 
@@ -206,22 +213,26 @@ public class GuiTests : TestBase
 	public void MouseReportsInputAndStaysSingle()
 	{
 		NoMouse.Create();
-		NoMouse.Create();
-		Host.Step();
-		Assert.Equal(1, GameObject.Find("_No").transform.childCount);
 		string aLog = "";
 		NoMouse.HandleMousePosition += p => aLog += "p";
 		NoMouse.HandleMouse0Down += () => aLog += "D";
 		NoMouse.HandleMouse0Up += () => aLog += "U";
 		NoMouse.HandleTouchDown += p => aLog += "d" + p.x;
 		NoMouse.HandleTouchUp += p => aLog += "u" + p.x;
+		NoMouse.Create();
+		Host.Step();
+		Assert.Equal(1, GameObject.Find("_No").transform.childCount);
 		Host.SetMouseButton(0, true);
 		Host.SetTouches(Finger(1, TouchPhase.Began), Finger(2, TouchPhase.Began));
 		Host.Step(2, 0.1f);
 		Host.SetMouseButton(0, false);
 		Host.SetTouches(Finger(1, TouchPhase.Ended));
 		Host.Step(2, 0.1f);
-		Assert.Equal("pDd1d2ppUu1p", aLog);
+		Host.SetTouches(Finger(2, TouchPhase.Canceled));
+		Host.Step();
+		Host.SetTouches(Finger(2, TouchPhase.Began));
+		Host.Step();
+		Assert.Equal("pppDd1d2ppUu1ppu2pd2", aLog);
 	}
 
 	[Fact]

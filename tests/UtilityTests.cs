@@ -31,7 +31,7 @@ public class UtilityTests : TestBase
 		Assert.True(aScaler.mIsRunning && Time.timeScale > 0.55f && Time.timeScale < 0.9f);
 		Host.Step(30, 0.1f);
 		Assert.False(aScaler.mIsRunning);
-		Assert.True(Time.timeScale > 0.9f && Time.timeScale <= 1f);
+		Assert.Equal(1f, Time.timeScale);
 
 		aScaler.SetScale(0.25f);
 		Assert.Equal(0.25f, aScaler.mScale);
@@ -146,10 +146,14 @@ public class UtilityTests : TestBase
 		aFirst.SetActive(true);
 		GameObject aSecond = (GameObject)Object.Instantiate(aPrefab);
 		aSecond.SetActive(true);
+		GameObject aPlaced = new GameObject("Keeper"), aBus = new GameObject("Bus");
+		aPlaced.AddComponent<NoDontDestroy>();
+		aBus.AddComponent<NoDontDestroy>();
 		Host.Step();
 		Assert.Equal("Keeper", aFirst.name);
-		Assert.True(aSecond == null);
-		Assert.Equal(new[] { aFirst }, NoUtil.sDontDestroys);
+		Assert.True(aSecond == null && aPlaced == null);
+		Assert.Equal(new[] { aFirst, aBus }, NoUtil.sDontDestroys);
+		Assert.Equal("Bus", aBus.name);
 		Assert.Empty(Host.Errors);
 		NoUtil.sDontDestroys.Clear();
 	}
@@ -204,5 +208,8 @@ public class UtilityTests : TestBase
 		Assert.False(tk2dSpriteCollection.displayedPlatformWarning);
 		tk2dSystem.CurrentPlatform = "";
 		Assert.Equal(new[] { 1f, 1f, 0.5f }, Array.ConvertAll(tk2dSystem.inst.assetPlatforms, p => p.scale));
+		tk2dSpriteColliderIsland aIsland = new tk2dSpriteColliderIsland();
+		aIsland.CopyFrom(new tk2dSpriteColliderIsland { connected = true });
+		Assert.True(aIsland.connected);
 	}
 }
