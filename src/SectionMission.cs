@@ -31,8 +31,9 @@ public class SectionMission : Mission
         Game.sInstance.HandleGameOver -= OnGameOver;
         Game.sInstance.HandleGameOver += OnGameOver;
 
-        ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit -= OnSectionExit;
-        ((Player)FindObjectOfType(typeof(Player))).HandleSectionExit += OnSectionExit;
+        Player aPlayer = (Player)FindObjectOfType(typeof(Player));
+        aPlayer.HandleSectionExit -= OnSectionExit;
+        aPlayer.HandleSectionExit += OnSectionExit;
     }
     //-------------------------------------------------------------------------------
 }
