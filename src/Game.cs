@@ -187,7 +187,7 @@ public class Game : MonoBehaviour {
 		ProtocolGameOverViewController.sPoints = mScore;
 		ProtocolGameOverViewController.sTime = mTime;
 		ProtocolGameOverViewController.sBrakeCount = mBrakeCount;
-		NoLineDebugDrawer.Instange.mShouldDrawUntilGameOver = false;
+		NoLineDebugDrawer.Instance.mShouldDrawUntilGameOver = false;
 
 		if (HandleGameOver != null)
 			HandleGameOver();

@@ -116,12 +116,12 @@ public class GameCamera : MonoBehaviour
 	{
 		if (mLine != null)
 		{
-			Vector3 inPos, inDir;
+			Vector3 aPos, aDir;
 
-			mLine.GetNearestPosition(mTransform.localPosition, out inPos, out inDir);
+			mLine.GetNearestPosition(mTransform.localPosition, out aPos, out aDir);
 
-			mFollower.position = inPos;
-			mFollower.localRotation = Quaternion.LookRotation(inDir);
+			mFollower.position = aPos;
+			mFollower.localRotation = Quaternion.LookRotation(aDir);
 
 			Vector3 localPosition = mHorizontal.localPosition;
 			// The factor 30 scales the lag to a 30 fps baseline; the lerp overshoots once lag * 30

@@ -215,17 +215,17 @@ public partial class NoButton : MonoBehaviour {
 
 		Vector3 lOverPos = Vector3.zero;
 
-		foreach(Vector3 lTmp in inPositions){
+		foreach(Vector3 lInputPos in inPositions){
 			// Strict comparisons, so a point exactly on an edge counts as outside.
-			bool lIsWithinX = ( ( (lPos.x-this.mHalfX) < (lTmp.x) ) &&
-			   ( (lPos.x+this.mHalfX) > (lTmp.x) ) );
+			bool lIsWithinX = ( ( (lPos.x-this.mHalfX) < (lInputPos.x) ) &&
+			   ( (lPos.x+this.mHalfX) > (lInputPos.x) ) );
 
-			bool lIsWithinY = ( ( (lPos.y-this.mHalfY) < (lTmp.y) ) &&
-			                   ( (lPos.y+this.mHalfY) > (lTmp.y) ) );
+			bool lIsWithinY = ( ( (lPos.y-this.mHalfY) < (lInputPos.y) ) &&
+			                   ( (lPos.y+this.mHalfY) > (lInputPos.y) ) );
 
 			if( lIsWithinX &  lIsWithinY){
 				this.mIsInputOver=true;
-				lOverPos = lTmp;
+				lOverPos = lInputPos;
 				break;
 			}
 
@@ -343,7 +343,7 @@ public partial class NoButton : MonoBehaviour {
 		if(this.mMode==DisplayMode.kDisabled)return;
 		
 		if(this.mIsClickOnDown){
-			if(!this.mIsTouchWithinPosition()) return;
+			if(!this.IsTouchWithinPosition()) return;
 		}
 		
 		this.mIsButtonTriggered=true;
@@ -368,7 +368,7 @@ public partial class NoButton : MonoBehaviour {
 	/// <summary>
 	/// Whether the last pointer test found the pointer inside the button.
 	/// </summary>
-	private bool mIsTouchWithinPosition(){
+	private bool IsTouchWithinPosition(){
 		return this.mIsInputOver;
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Static debug helpers that log and draw lines in the scene view.
 /// </summary>
 public class NoDebug {
-	public static float sDebugLineWidths = 0;
+	public static float sTrajectoryTime = 0;
 	public static void Log(params object[] inObjects){
 		string lStr = string.Empty;
 		
@@ -51,10 +51,10 @@ public class NoDebug {
 		
 		Vector3 lLastPointerPos=inPos;
 		
-		while(sDebugLineWidths<inTime){
-			sDebugLineWidths+=0.01f;
+		while(sTrajectoryTime<inTime){
+			sTrajectoryTime+=0.01f;
 			// Gravity is subtracted, so pass it as a positive downward vector for a falling arc.
-			Vector3 lC = inPos + inVel * sDebugLineWidths - ( (inGravity*0.5f)*(sDebugLineWidths*sDebugLineWidths));
+			Vector3 lC = inPos + inVel * sTrajectoryTime - ( (inGravity*0.5f)*(sTrajectoryTime*sTrajectoryTime));
 			
 			Debug.DrawLine(lLastPos,lC,inColor );
 			
@@ -62,7 +62,7 @@ public class NoDebug {
 			lLastPos = lC;
 			
 			if(inIsDrawPoint){
-				Vector3 lPointerC = inPos + (inVel*inPointTime) * sDebugLineWidths - ( (inGravity*0.5f)*(sDebugLineWidths*sDebugLineWidths));
+				Vector3 lPointerC = inPos + (inVel*inPointTime) * sTrajectoryTime - ( (inGravity*0.5f)*(sTrajectoryTime*sTrajectoryTime));
 				
 				lPointerDist+=(lPointerC-lLastPointerPos).magnitude;
 				
@@ -81,7 +81,7 @@ public class NoDebug {
 			
 		}
 		
-		sDebugLineWidths=0;
+		sTrajectoryTime=0;
 		
 	}
 	

@@ -6,7 +6,7 @@ public class NoLineDebugDrawer
 
     public bool mShouldDrawUntilGameOver = true;
 
-    public static NoLineDebugDrawer Instange
+    public static NoLineDebugDrawer Instance
     {
         get
         {
@@ -18,7 +18,7 @@ public class NoLineDebugDrawer
 
     public static void DrawLine(GameObject inGameObject, NoLine inLine, Color inColor)
     {
-        if (!Instange.mShouldDrawUntilGameOver)
+        if (!Instance.mShouldDrawUntilGameOver)
             return;
 
         for (int i = 1; i < inLine.mPositions.Length; i++)

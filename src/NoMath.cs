@@ -1,6 +1,6 @@
 public class NoMath
 {
-    public static int GetShortest(int inMin, int inMax, int inValue)
+    public static int Clamp(int inMin, int inMax, int inValue)
     {
         if(inValue < inMin)
             return inMin;

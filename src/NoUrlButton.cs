@@ -13,9 +13,9 @@ public class NoUrlButton : MonoBehaviour
 
     void Awake()
     {
-        NoButton NoButton = GetComponent<NoButton>();
-        NoButton.mIsMouseTrackDisabled = true;
-        NoButton.HandleButtonTriggered += OnButtonTriggered;
+        NoButton aButton = GetComponent<NoButton>();
+        aButton.mIsMouseTrackDisabled = true;
+        aButton.HandleButtonTriggered += OnButtonTriggered;
     }
 
     private void OnButtonTriggered()

@@ -138,9 +138,9 @@ public class Player : MonoBehaviour
 	}
 	private void FollowThePlayer () 
 	{
-		Vector3 inPos, inDir;
+		Vector3 aPos, aDir;
 
-		mSection.mCameraLine.GetNearestPosition(mTransform.position, out inPos, out inDir);
+		mSection.mCameraLine.GetNearestPosition(mTransform.position, out aPos, out aDir);
 
 		float aCarFacing = mTransform.localRotation.eulerAngles.y;
 		// Maps yaw from 0..360 to -180..180 so the quarter tilt below leans the right way.
@@ -165,20 +165,20 @@ public class Player : MonoBehaviour
 	}
 	private void MoveLinePointToCar () 
 	{
-		Vector3 inPos, inDir;
+		Vector3 aPos, aDir;
 		
 		if (mState == State.kFollowing)
 		{
-			mSection.mLines[0].GetNearestPosition(mTransform.position, out inPos, out inDir);
+			mSection.mLines[0].GetNearestPosition(mTransform.position, out aPos, out aDir);
 		}
 		else
 		{
-			inPos = mTransform.position;
-			inDir = mTransform.forward;
+			aPos = mTransform.position;
+			aDir = mTransform.forward;
 		}
 
-		mLockedTransform.localPosition = inPos;
-		mLockedTransform.forward = inDir;
+		mLockedTransform.localPosition = aPos;
+		mLockedTransform.forward = aDir;
 		// The raw deltaTime weight makes this turn slowly, about a 1.7% step per frame at 60 fps.
 		mTransform.localRotation = Quaternion.Lerp(mTransform.localRotation, mCarTransform.localRotation, Time.deltaTime);
 	}
@@ -332,7 +332,7 @@ public class Player : MonoBehaviour
 	{
 		// Uses the current section's lines, not the argument, clamping the nearest index into
 		// range.
-		NoLine aLine = mSection.mLines[NoMath.GetShortest(0, (mSection.mLines.Length - 1), mSection.FindNearestLine(mTransform.position))];
+		NoLine aLine = mSection.mLines[NoMath.Clamp(0, (mSection.mLines.Length - 1), mSection.FindNearestLine(mTransform.position))];
 		Vector3 aPos, aDir;
 
 		SetState(State.kFree);

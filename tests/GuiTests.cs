@@ -298,7 +298,7 @@ public class GuiTests : TestBase
 		NoDebug.GuiBox(10, 10, "Box");
 		NoDebug.DrawLocator(aText.transform, 1, Color.red);
 		NoDebug.DrawTrajectory(Vector3.zero, Vector3.one, 1, Physics.gravity, Color.white, true, 1, Color.red, 0.1f);
-		Assert.Equal(0f, NoDebug.sDebugLineWidths);
+		Assert.Equal(0f, NoDebug.sTrajectoryTime);
 		Assert.Empty(Host.Errors);
 	}
 }
