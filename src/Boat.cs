@@ -149,7 +149,7 @@ public class Boat : MonoBehaviour
 
 		GetComponent<Animation>().transform.position = mDockBegin.position;
 		
-		LocalPlayer cLocalPlayer = (LocalPlayer)LocalPlayer.Instance;
+		LocalPlayer cLocalPlayer = LocalPlayer.Instance;
 
 		// Put all the cars in the local groups
 		for(int i=0; i<CarManager.Instance.mCarLocGroups.Length; i++)

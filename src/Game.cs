@@ -90,7 +90,7 @@ public class Game : MonoBehaviour {
 		int aIndex = Mathf.FloorToInt(mDistance / 100);
 		if (aIndex >= mTrackTimeStats.Length)
 			aIndex = mTrackTimeStats.Length - 1;
-		mTrackTimeStat = mTrackTimeStats[Mathf.FloorToInt(aIndex)];
+		mTrackTimeStat = mTrackTimeStats[aIndex];
 	}
 	public void AddPoints(int inPoints)
 	{

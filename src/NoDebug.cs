@@ -30,11 +30,7 @@ public class NoDebug {
 	}
 	
 	public static void DrawLocator(Transform inTransform, float inSize, Color inColor){
-		Transform lTransform = inTransform;
-		
-		Vector3 lPos = lTransform.position;
-		
-		DrawLocator(lPos,inSize,inColor);
+		DrawLocator(inTransform.position,inSize,inColor);
 
 	}
 	

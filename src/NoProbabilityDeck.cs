@@ -14,13 +14,12 @@ public class NoProbabilityDeck
 
     public void SetProbability(int inCardId, float inProbability)
     {
-        float probability;
         foreach(Card card in mActiveCards)
         {
             if(!card.mId.Equals(inCardId))
                 continue;
 
-            probability = card.mProbability;
+            float probability = card.mProbability;
             card.mProbability = inProbability;
 
             float difference = probability - inProbability;

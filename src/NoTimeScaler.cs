@@ -96,7 +96,7 @@ public partial class NoTimeScaler : MonoBehaviour {
 		Time.timeScale = mStart;
 
 		// A zero duration skips the loop and goes straight to the end value.
-		while(this.mTime>0& this.mIsRunning){
+		while(this.mTime>0 && this.mIsRunning){
 			// The tween factor runs 0 to 1, e.g. 1 second left of 4 gives 0.75.
 			float lScale = NoMath.Tween( this.mStart, this.mEnd, 1.0f-(this.mTime/this.mDuration));
 

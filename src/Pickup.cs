@@ -35,8 +35,7 @@ public partial class Pickup : MonoBehaviour
     {
         // All pickups listen on trigger 0 and compare colliders, so the handler must be removed
         // when disabled.
-        NoCollisionEvent sTrigCheese = TriggerManager.Instance.GetIndex(0);
-        sTrigCheese.HandleTriggerEnter -= OnTrigEnter;
+        TriggerManager.Instance.GetIndex(0).HandleTriggerEnter -= OnTrigEnter;
 
         // Disabling the collider stops a second pickup while the disable animation plays.
         mCollider.enabled = false;
@@ -48,8 +47,7 @@ public partial class Pickup : MonoBehaviour
     }
     private void OnEnable() 
     {
-        NoCollisionEvent sTrigCheese = TriggerManager.Instance.GetIndex(0);
-        sTrigCheese.HandleTriggerEnter += OnTrigEnter;
+        TriggerManager.Instance.GetIndex(0).HandleTriggerEnter += OnTrigEnter;
 
         mCollider.enabled = true;
 

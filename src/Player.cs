@@ -363,8 +363,7 @@ public class Player : MonoBehaviour
 	{
 		if (mIsTurningAllowed)
 		{
-			Vector3 aVelocity;
-			aVelocity = mRigidBody.velocity;
+			Vector3 aVelocity = mRigidBody.velocity;
 			
 			// While following, a turn only changes lane, keeping speed along the line's side
 			// direction.

@@ -69,13 +69,11 @@ public class Ship : MonoBehaviour
 	
 	private void OnColActivated(bool inIsActive)
 	{
-		bool mColActivated = inIsActive;
-			
 		// The lane collider, boost and blocks follow the flag.
-		mCol[mLane].enabled = mColActivated;
-		mBoostTransforms[mLane].gameObject.SetActive(mColActivated);
+		mCol[mLane].enabled = inIsActive;
+		mBoostTransforms[mLane].gameObject.SetActive(inIsActive);
 		
-		if(mColActivated == false)
+		if(inIsActive == false)
 		{
 			for(int i=mLane; i<mRoadBlocks.Length; i+=2)
 			{

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public class iTween : MonoBehaviour
 {
@@ -65,7 +64,7 @@ public class iTween : MonoBehaviour
 
 	public static void Stop()
 	{
-		foreach (Object tTween in FindObjectsOfType(typeof(iTween))) ((iTween)tTween).Halt();
+		foreach (iTween tTween in FindObjectsOfType(typeof(iTween))) tTween.Halt();
 	}
 
 	public static void Stop(GameObject inTarget)
