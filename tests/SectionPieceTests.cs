@@ -39,10 +39,10 @@ public class SectionPieceTests : TestBase
 	{
 		GameObject aGo = new GameObject(inName);
 		aGo.SetActive(false);
-		T aT = aGo.AddComponent<T>();
-		inSetup(aT);
+		T aComponent = aGo.AddComponent<T>();
+		inSetup(aComponent);
 		aGo.SetActive(true);
-		return aT;
+		return aComponent;
 	}
 
 	static Car NewCar(bool inIsLocal)
@@ -152,10 +152,10 @@ public class SectionPieceTests : TestBase
 		for (int i = 0; i < 5; i++)
 		{
 			object aCow = Get<Array>(aStampede, "mCows").GetValue(i);
-			Transform aT = aSection.transform.GetChild(i + 1);
+			Transform aCowTransform = aSection.transform.GetChild(i + 1);
 			Assert.Equal((6f - (i - 2) * 0.5f) / 2f, Get<float>(aCow, "mGoalDistance"));
 			Assert.InRange(Get<float>(aCow, "mSpeed") * Get<float>(aStampede, "mMaxDistance"), 3f - Math.Abs(aOffset), 3f + Math.Abs(aOffset));
-			Assert.True(aT.localPosition.x > -3f && aT.localRotation == Quaternion.Euler(0, 0, aOffset * 15f));
+			Assert.True(aCowTransform.localPosition.x > -3f && aCowTransform.localRotation == Quaternion.Euler(0, 0, aOffset * 15f));
 		}
 		Run(300);
 		Assert.All(Get<Array>(aStampede, "mCows").Cast<object>(), c => Assert.True(Get<bool>(c, "mIsAtEnd")));

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml;
 using UnityEngine;
 using Xunit;
 using C = NoCloudStat.UpdateConditions;

@@ -9,7 +9,6 @@ namespace UnityEngine
 		[SerializeField] bool mActiveSelf = true;
 		[SerializeField] int mLayer;
 		internal readonly List<Component> mComponents = new List<Component>();
-		internal bool mDontDestroyOnLoad;
 		internal bool mDying;
 		readonly Transform mTransform;
 

@@ -142,11 +142,8 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (obj) Host.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject g = target is Component c ? c.gameObject : target as GameObject;
-			if (g) g.mDontDestroyOnLoad = true;
-		}
+		// No other scene is ever loaded, so every object already stays.
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object FindObjectOfType(Type type)
 		{
